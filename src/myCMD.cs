@@ -30,5 +30,17 @@ public enum myCMD
     ReadEEreturn = 0x54, // an 8 bit value from EEPROM to return
     ReadEEreturn_16bit = 0x55,  //TunerEE implements this return.  Eventually move back to 54 - 16 bit only
     sparkPlugCleaning = 0x21, //Trigger a spark plug cleaning mode
-    debugProtocol = 0x51 //To accommodate the next version, a new tab.
+    debugProtocol = 0x51, //To accommodate the next version, a new tab.
+    ReadEE = 0x72, // read a value from EEPROM, answered by ReadEEreturn
+    WriteEE = 0x77, // write a value to EEPROM
+    CounterReturn = 0x63 // counter value from the device
+}
+
+/// <summary>
+/// Map commands: read a map axis or row, write one map cell.
+/// </summary>
+public enum Command
+{
+    ELNEBEX_CMD_READ_LOADING = 102,
+    ELNEBEX_CMD_WRITE_LOADING = 113
 }

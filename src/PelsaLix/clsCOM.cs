@@ -740,7 +740,7 @@ namespace PelsaLix
             int  osolen = 0;
             byte[] tempData = new byte[201];
             byte[] data = new byte[201];
-            int  dat;
+            double dat;
             float val = 1;
             if (obj is TextBox)
             {

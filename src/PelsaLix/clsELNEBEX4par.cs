@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.IO;
 using System.Linq;
-using static PelsaLix.frmWave;
 
 using System.Text.RegularExpressions;
 

@@ -130,6 +130,11 @@ namespace PelsaLix
             dataRelation = _dataRel;
             len = 0;
         }
+        public clsPar(string _group, string _tab, string _ctrlType, int _index, string _label, string _desc, float _val, eeType _valtype, double _scale, uint _offset)
+        //for no dataRelation
+            : this(_group, _tab, _ctrlType, _index, _label, _desc, _val, _valtype, _scale, _offset, null)
+        {
+        }
         public clsPar(bool _virtual, string _group, string _tab, string _ctrlType, int _index, string _label, string _desc, float _val)
         //for virtual with no dataRelation
         {

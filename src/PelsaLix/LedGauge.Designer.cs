@@ -1,0 +1,21 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace PelsaLix
+{
+	public partial class LedGauge {
+		private void InitializeComponent()
+		{
+			SuspendLayout();
+			//
+			//LedGauge
+			//
+			Controls.Remove(lblValue);
+			DoubleBuffered = true;
+			Font = new Font("Microsoft Sans Serif", 6.75f);
+			Name = "LedGauge";
+			Size = new Size(166, 62);
+			ResumeLayout(false);
+		}
+	}
+}
