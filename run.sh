@@ -10,7 +10,7 @@ out=bin/Debug/net48
 socat pty,raw,echo=0,link=/dev/ttyUSB0 pty,raw,echo=0,link="$PWD/$out/ecu-pty" &
 cable=$!
 sleep 1
-mono stubs/EcuSim/bin/Debug/net48/EcuSim.exe "$PWD/$out/ecu-pty" &
+mono stubs/EcuSim/bin/Debug/net48/EcuSim.exe "$PWD/$out/ecu-pty" /dev/ttyUSB0 &
 ecu=$!
 trap 'kill $ecu $cable 2>/dev/null' EXIT
 cd "$out"

@@ -12,7 +12,6 @@ namespace PelsaLix
 			//
 			Controls.Remove(lblValue);
 			DoubleBuffered = true;
-			Font = new Font("Microsoft Sans Serif", 6.75f);
 			Name = "LedGauge";
 			Size = new Size(166, 62);
 			ResumeLayout(false);

@@ -598,13 +598,16 @@ namespace PelsaLix
                                           int actualLength = serialPort1.BaseStream.EndRead(ar);
                                           byte[] received = new byte[actualLength];
                                           Buffer.BlockCopy(buffer, 0, received, 0, actualLength);
-                                          RaiseAppSerialDataEvent(received);
+                                          BeginInvoke(new Action(() => RaiseAppSerialDataEvent(received)));
                                       }
                                   }
                                   catch (System.InvalidOperationException )
                                   {
                                   }
                                   catch (System.IO.IOException )
+                                  {
+                                  }
+                                  catch (System.TimeoutException )
                                   {
                                   }
                                   Application.DoEvents();

@@ -1,10 +1,12 @@
 // Stand-in for the engine control unit, a device these machines lack. It speaks the ECU's serial
 // protocol over a pseudo-terminal: a 32 KB settings memory, the fuel and ignition maps with their
 // axes, PID values, a simple engine sending live data, and the boot loader that takes an .srec
-// file. Usage: mono EcuSim.exe <pty path>
+// file. Usage: mono EcuSim.exe <its end of the cable> <the program's end of the cable>
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 
@@ -14,6 +16,7 @@ class EcuSim
     const byte ReadEE = 0x72, WriteEE = 0x77, MapRead = 102, MapWrite = 113, PidRequest = 112, Reboot = 0x46;
 
     static FileStream port;
+    static string programEnd;
     static readonly object sendLock = new object();
     static readonly byte[] ee = new byte[32768];
     static readonly Dictionary<int, short[]> maps = new Dictionary<int, short[]>();
@@ -26,6 +29,7 @@ class EcuSim
     static void Main(string[] args)
     {
         port = new FileStream(args[0], FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+        programEnd = Target(args[1]);
         for (int i = 0; i < 32; i++)
         {
             loadAxis[i] = (short)(i * 100);
@@ -184,6 +188,33 @@ class EcuSim
         else if (b != '\r') line.Append((char)b);
     }
 
+    [DllImport("libc")]
+    static extern int readlink(string path, byte[] buf, int size);
+
+    static string Target(string path)
+    {
+        var b = new byte[256];
+        int n = readlink(path, b, b.Length);
+        return n > 0 ? Encoding.ASCII.GetString(b, 0, n) : null;
+    }
+
+    /// <summary>
+    /// Whether a program other than the cable holds its end open. A serial line carries nothing
+    /// while the port at its far end is closed, but a pty keeps what was written for later.
+    /// </summary>
+    static bool Listening()
+    {
+        foreach (string p in Directory.GetDirectories("/proc"))
+        {
+            try
+            {
+                if (File.ReadAllText(p + "/comm").Trim() != "socat" && Directory.GetFiles(p + "/fd").Any(fd => Target(fd) == programEnd)) return true;
+            }
+            catch (Exception) { }
+        }
+        return false;
+    }
+
     static int Cell(short[] axis, double v)
     {
         int i = 0;
@@ -202,7 +233,7 @@ class EcuSim
         for (int n = 0; ; n++)
         {
             Thread.Sleep(100);
-            if (bootMode) continue;
+            if (!Listening()) continue;
             double t = n / 10.0;
             rpm = 3500 + 2500 * Math.Sin(t / 4);
             load = 1500 + 1200 * Math.Sin(t / 7);
@@ -218,7 +249,10 @@ class EcuSim
             d[19] = (byte)(inj >> 8); d[20] = (byte)inj;
             d[23] = (byte)(ign >> 8); d[24] = (byte)ign;
             d[29] = (byte)(tags[tag] << 4 | tagValues[tag] >> 8); d[30] = (byte)tagValues[tag];
-            Send(DataReturn, d);
+            lock (sendLock)
+            {
+                if (!bootMode) Send(DataReturn, d);
+            }
         }
     }
 }
