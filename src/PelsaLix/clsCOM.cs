@@ -134,8 +134,8 @@ namespace PelsaLix
                     // with le = 4 the bytes sent are 0 and 4.
                     PrintByte(System.Convert.ToByte(le / 256));
                     crc = System.Convert.ToByte(crc + System.Convert.ToInt16(le / 256));
-                    PrintByte(System.Convert.ToByte(le - System.Convert.ToInt16(le / 256)));
-                    crc = System.Convert.ToByte(crc + le - System.Convert.ToInt16(le / 256));
+                    PrintByte(System.Convert.ToByte(le % 256));
+                    crc = System.Convert.ToByte((crc + le % 256) % 256);
                     for (int i = 0; i <= le - 1; i++)
                     {
                         PrintByte(System.Convert.ToByte(Data[i]));

@@ -486,8 +486,8 @@ namespace PelsaLix
                 z = cmd;
                 PrintByte((byte)(l / 256));
                 z += ((Int16)(l / 256));
-                PrintByte((byte)(l - l / 256));
-                z = z + l - (l / 256);
+                PrintByte((byte)(l % 256));
+                z = z + l % 256;
                 for (int i = 0; i < l; i++)
                 {
                     PrintByte(data[i]);

@@ -138,9 +138,17 @@ namespace PelsaLix
         {
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                foreach (frmMaps f in mapForms) f.refreshParams();
-                clsELNEBEX4par.saveParamsToFile(saveFileDialog1.FileName);
+                SaveParams(saveFileDialog1.FileName);
             }
+        }
+
+        /// <summary>
+        /// Takes the map editors' cells into the maps, then writes the maps and settings.
+        /// </summary>
+        public void SaveParams(string fileName)
+        {
+            foreach (frmMaps f in mapForms) f.refreshParams();
+            clsELNEBEX4par.saveParamsToFile(fileName);
         }
 
         private void menuImport_Click(object sender, EventArgs e)
