@@ -80,11 +80,13 @@ public sealed class EcuEnd : IDisposable
     }
 
     /// <summary>A live data packet for the map cell (row, col), with a tag that updateData maps.</summary>
-    public static byte[] LiveData(int rpm, int row, int col)
+    public static byte[] LiveData(int rpm, int map, int row, int col)
     {
         var d = new byte[31];
         d[0] = (byte)(rpm >> 8);
         d[1] = (byte)rpm;
+        d[2] = (byte)(map >> 8);
+        d[3] = (byte)map;
         d[9] = (byte)row;
         d[10] = (byte)col;
         d[29] = 14 << 4;

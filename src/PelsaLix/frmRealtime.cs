@@ -484,6 +484,10 @@ namespace PelsaLix
 
         private void frmRealtime_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // A closed window takes no more gauge or scope events, so it cannot overwrite the
+            // layout that a new window saves.
+            MyGlobalEvent.GaugeSettingChangedEvent -= GaugeMoved;
+            MyGlobalEvent.ScopeChangedEvent -= ScopeUpdate;
             // Only a close by the user clears ShowRealtime. When the application or Windows shuts
             // down, the flag stays true, which was set on load, so the window is shown again next
             // session.
