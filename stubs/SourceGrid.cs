@@ -36,20 +36,20 @@ namespace SourceGrid
     {
     public class SelectionBase
     {
-        private Position? anchor;
+        public Position? Anchor { get; private set; }
         public bool EnableMultiSelection { get; set; } = true;
         public Position ActivePosition { get; private set; }
 
         /// <summary>Selects the rectangle from anchor to active; without multi-selection only active.</summary>
         public void Select(Position anchorPos, Position active)
         {
-            anchor = EnableMultiSelection ? anchorPos : active;
+            Anchor = EnableMultiSelection ? anchorPos : active;
             ActivePosition = active;
         }
 
         public IEnumerable<Range> GetSelectionRegion()
         {
-            if (anchor.HasValue) yield return new Range(anchor.Value, ActivePosition);
+            if (Anchor.HasValue) yield return new Range(Anchor.Value, ActivePosition);
         }
 
         public bool Contains(int r, int c)
@@ -127,9 +127,11 @@ namespace SourceGrid
             return new Position(r, c);
         }
 
+        private Font bold;
+
         protected override void OnPaint(PaintEventArgs e)
         {
-            Font bold = new Font(Font, FontStyle.Bold);
+            bold = bold ?? new Font(Font, FontStyle.Bold);
             for (int r = 0; r < RowsCount; r++)
             {
                 for (int c = 0; c < ColumnsCount; c++)
@@ -156,8 +158,7 @@ namespace SourceGrid
             Position? p = PositionAt(e.Location);
             if (p.HasValue && e.Button == MouseButtons.Left)
             {
-                Position anchor = ModifierKeys == Keys.Shift && Selection.GetSelectionRegion().Any() ? Selection.GetSelectionRegion().First().Start : p.Value;
-                Selection.Select(anchor, p.Value);
+                Selection.Select(ModifierKeys == Keys.Shift ? Selection.Anchor ?? p.Value : p.Value, p.Value);
                 Invalidate();
             }
             base.OnMouseDown(e);
@@ -166,11 +167,9 @@ namespace SourceGrid
         protected override void OnMouseMove(MouseEventArgs e)
         {
             Position? p = PositionAt(e.Location);
-            Range? sel = Selection.GetSelectionRegion().Cast<Range?>().FirstOrDefault();
-            if (e.Button == MouseButtons.Left && p.HasValue && sel.HasValue)
+            if (e.Button == MouseButtons.Left && p.HasValue && Selection.Anchor.HasValue)
             {
-                Position a = sel.Value.Start, b = sel.Value.End, act = Selection.ActivePosition;
-                Selection.Select(new Position(act.Row == a.Row ? b.Row : a.Row, act.Column == a.Column ? b.Column : a.Column), p.Value);
+                Selection.Select(Selection.Anchor.Value, p.Value);
                 Invalidate();
             }
             base.OnMouseMove(e);
@@ -185,13 +184,11 @@ namespace SourceGrid
         {
             int dr = e.KeyCode == Keys.Up ? -1 : e.KeyCode == Keys.Down ? 1 : 0;
             int dc = e.KeyCode == Keys.Left ? -1 : e.KeyCode == Keys.Right ? 1 : 0;
-            if ((dr != 0 || dc != 0) && Selection.GetSelectionRegion().Any())
+            if ((dr != 0 || dc != 0) && Selection.Anchor.HasValue)
             {
-                Range sel = Selection.GetSelectionRegion().First();
                 Position act = Selection.ActivePosition;
-                Position anchor = new Position(act.Row == sel.Start.Row ? sel.End.Row : sel.Start.Row, act.Column == sel.Start.Column ? sel.End.Column : sel.Start.Column);
                 Position next = new Position(Math.Max(FixedRows, Math.Min(RowsCount - 1, act.Row + dr)), Math.Max(FixedColumns, Math.Min(ColumnsCount - 1, act.Column + dc)));
-                Selection.Select(e.Shift ? anchor : next, next);
+                Selection.Select(e.Shift ? Selection.Anchor.Value : next, next);
                 Invalidate();
                 e.Handled = true;
             }
