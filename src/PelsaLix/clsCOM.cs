@@ -730,7 +730,7 @@ namespace PelsaLix
 
         public void WriteEE_data(clsPar p, object obj, Boolean paluu)
         {
-            WriteEE_data(p, obj, paluu, 0);
+            WriteEE_data(p, obj, paluu, (int)p.len);
         }
     
         //Write parameter

@@ -112,6 +112,7 @@ namespace PelsaLix
 
         private void menuFlash_Click(object sender, EventArgs e)
         {
+            if (port.IsOpen) btnConnect_Click(null, null);
             new frmFlashProgrammer(comboPorts.Text).Show();
         }
 

@@ -372,15 +372,18 @@ namespace PelsaLix
                 {
                     Array.Reverse(LMAPDATA, x, 2);
                     Int16 value = BitConverter.ToInt16(LMAPDATA, x);
+                    fMap[LMAPDATA[2], i - 1] = value;
                     x = x + 1;
                 }
                 else if (LMAPDATA[1] == 1)
                 {
                     int value = LMAPDATA[x];
+                    fMap[LMAPDATA[2], i - 1] = value;
                 }
 
 
             }
+            grid1.Invalidate();
         }
         private void onlineSend(int c, int r)
         {
@@ -459,7 +462,7 @@ namespace PelsaLix
                         MAPLOADCount = (byte)(MAPLOADCount + 1);
                         MAPRPMCount = (byte)(MAPRPMCount + 1);
 
-                        int value = (int)0;
+                        int value = (int)fMap[buf[2], buf[3]];
                         if (mBytecount == 2)
                         {
 
@@ -518,6 +521,8 @@ namespace PelsaLix
 
         private void btnOpen_Click(object sender, EventArgs e)
         {
+            OpenFileDialog dlg = new OpenFileDialog();
+            if (dlg.ShowDialog() == DialogResult.OK) clsELNEBEX4par.loadParamsFromFile(dlg.FileName);
 
         }
     }

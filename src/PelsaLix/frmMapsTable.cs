@@ -434,12 +434,14 @@ namespace PelsaLix
                     Array.Reverse(data, idx, 2);
                     short value;
                     value = BitConverter.ToInt16(data, idx);
+                    mapPar.setValue(data[2], reallength - 1, value);
                     idx++;
            
                 }
                 if (data[1] == 1)
                 {
                     var ddd = data[idx];
+                    mapPar.setValue(data[2], reallength - 1, ddd);
                 }
 
             }
@@ -533,7 +535,7 @@ namespace PelsaLix
                 i = (byte)(i + 1);          // Column 1-34
 
                 // convert from short to 2 bytes and send to ecu
-                iTest = 0;
+                iTest = Convert.ToInt32(mapPar.m_Table.Rows[data[2]][data[3]]);
 
                 if (mBytecount == 2)
                 {
@@ -590,6 +592,8 @@ namespace PelsaLix
 
 		private void btnOpen_Click(object sender, EventArgs e)
 		{
+			OpenFileDialog dlg = new OpenFileDialog();
+			if (dlg.ShowDialog() == DialogResult.OK) clsELNEBEX4par.loadParamsFromFile(dlg.FileName);
 
 		}
 	}
