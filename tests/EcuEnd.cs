@@ -22,6 +22,8 @@ public sealed class EcuEnd : IDisposable
     public string AppPath => Path.Combine(Dir, "app");
     public BlockingCollection<KeyValuePair<byte, byte[]>> Received { get; } = new BlockingCollection<KeyValuePair<byte, byte[]>>();
     public Func<byte, byte[], KeyValuePair<byte, byte[]>?> Answer { get; set; }
+    /// <summary>Sees every byte the program sends, as a boot loader does.</summary>
+    public Action<byte> Raw { get; set; }
 
     public EcuEnd()
     {
@@ -44,11 +46,13 @@ public sealed class EcuEnd : IDisposable
         {
             foreach (byte b in buf.Take(n))
             {
+                Raw?.Invoke(b);
                 if (p.Count == 0 && b != 0xBB) continue;
                 p.Add(b);
                 if (p.Count >= 4 && p.Count == 5 + p[2] * 256 + p[3])
                 {
                     byte[] data = p.Skip(4).Take(p.Count - 5).ToArray();
+                    if (p.Last() != (byte)p.Skip(1).Take(p.Count - 2).Sum(x => x)) { p.Clear(); continue; }
                     Received.Add(new KeyValuePair<byte, byte[]>(p[1], data));
                     var a = Answer?.Invoke(p[1], data);
                     if (a.HasValue) Send(a.Value.Key, a.Value.Value);

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
+using log4net.Config;
 using PelsaLix;
 using SourceGrid;
 using Xunit;
@@ -18,6 +21,8 @@ public class MainTests : IDisposable
         ecu.Answer = (cmd, d) => cmd == (byte)myCMD.ReadEE
             ? new KeyValuePair<byte, byte[]>(0x54, d.Take(2).Concat(memory.Skip(d[0] | d[1] << 8).Take(d[2] | d[3] << 8)).ToArray())
             : (KeyValuePair<byte, byte[]>?)null;
+        File.WriteAllText("RealtimeGaugeSettings.ini", "");
+        PelsaLix.Properties.Settings.Default.ShowRealtime = false;
         main = new frmMain();
         main.Show();
         var ports = EcuEnd.Find<ComboBox>(main, "comboPorts");
@@ -155,8 +160,128 @@ public class MainTests : IDisposable
         Assert.True(EcuEnd.Pump(2000, () => cell.Contains(marker.Left + marker.Width / 2, marker.Top + marker.Height / 2)));
     }
 
+    [Fact]
+    public void WriteAllSendsNameTextWithItsTerminator()
+    {
+        var f = Group("VERSION");
+        Box<TextBox>(f, "NAME").Text = "Garage7";
+        EcuEnd.Find<Button>(f, "btnWriteAll").PerformClick();
+        EcuEnd.Pump(500);
+        Assert.Contains(ecu.Received, p => p.Key == (byte)myCMD.WriteEE && p.Value.SequenceEqual(new byte[] { 30, 0, 8, 0 }.Concat(Encoding.ASCII.GetBytes("Garage7\0"))));
+    }
+
+    private Form MapView(int index)
+    {
+        var f = (Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[0]).DropDownItems[index].Tag;
+        f.Show();
+        ecu.Answer = (cmd, d) => cmd == 102 ? new KeyValuePair<byte, byte[]>(0x66, d[1] == 2 ? Row(d[2], d[2] * 100) : new byte[] { 0, d[1], 0, 0 }.Concat(new byte[64]).ToArray()) : (KeyValuePair<byte, byte[]>?)null;
+        EcuEnd.Find<Button>(f, "btnRead").PerformClick();
+        return f;
+    }
+
+    private Dictionary<int, int> Written(Form f)
+    {
+        EcuEnd.Find<Button>(f, "btnWrite").PerformClick();
+        Assert.True(EcuEnd.Pump(5000, () => ecu.Received.Count(p => p.Key == 113) == 1024));
+        return ecu.Received.Where(p => p.Key == 113).ToDictionary(p => p.Value[2] * 32 + p.Value[3], p => p.Value[4] * 256 + p.Value[5]);
+    }
+
+    [Fact]
+    public void TableViewReadsMapRowsAndWritesWhatItHolds()
+    {
+        var f = (frmMapsTable)MapView(1);
+        Assert.True(EcuEnd.Pump(3000, () => Convert.ToSingle(f.mapPar.m_Table.Rows[31][31]) == 3131f));
+        Assert.Equal(205f, Convert.ToSingle(f.mapPar.m_Table.Rows[2][5]));
+        var grid = EcuEnd.Find<SourceGrid.DataGrid>(f, "grid1");
+        grid.Selection.Select(new Position(4, 6), new Position(4, 6));
+        typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new PreviewKeyDownEventArgs(Keys.A) });
+        var sent = Written(f);
+        Assert.Equal(222, sent[3 * 32 + 5]);
+        Assert.Equal(3131, sent[31 * 32 + 31]);
+    }
+
+    [Fact]
+    public void ArrayViewReadsMapRowsAndWritesWhatItHolds()
+    {
+        var f = MapView(2);
+        var grid = EcuEnd.Find<ArrayGrid>(f, "grid1");
+        Assert.True(EcuEnd.Pump(3000, () => Convert.ToDouble(grid.DataSource.GetValue(31, 31)) == 3131));
+        Assert.Equal(205.0, grid.DataSource.GetValue(2, 5));
+        EcuEnd.Find<Button>(f, "button1").PerformClick();
+        var sent = Written(f);
+        Assert.Equal(206, sent[2 * 32 + 5]);
+        Assert.Equal(3132, sent[31 * 32 + 31]);
+    }
+
+    [Fact]
+    public void FlashFromConnectedMainSendsEveryLineToTheBootLoader()
+    {
+        var srec = Enumerable.Range(0, 12).Select(i => "S113" + (i * 16).ToString("X4") + new string('A', 32) + "00").Concat(new[] { "S9030000FC" }).ToList();
+        File.WriteAllLines("fw.srec", srec);
+        var got = new List<string>();
+        var line = new StringBuilder();
+        bool file = false;
+        ecu.Raw = b =>
+        {
+            if (!file && b == 'i') ecu.SendRaw(new[] { (byte)'>' });
+            else if (!file && b == 'f') { file = true; ecu.SendRaw(new[] { (byte)'_' }); }
+            else if (file && b == '\n')
+            {
+                got.Add(line.ToString());
+                ecu.SendRaw(Encoding.ASCII.GetBytes(line.ToString().StartsWith("S9") ? ".P" : "."));
+                line.Clear();
+            }
+            else if (file) line.Append((char)b);
+        };
+        Menu("menuFlash").PerformClick();
+        Assert.Equal("Connect", EcuEnd.Find<Button>(main, "btnConnect").Text);
+        var flash = Application.OpenForms.OfType<frmFlashProgrammer>().Single();
+        var ports = EcuEnd.Find<ComboBox>(flash, "comboPorts");
+        ports.Items.Add(ecu.AppPath);
+        ports.SelectedItem = ecu.AppPath;
+        typeof(frmFlashProgrammer).GetField("sFilename", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(flash, Path.GetFullPath("fw.srec"));
+        EcuEnd.Find<Button>(flash, "btnAutoFlash").Enabled = true;
+        EcuEnd.Find<Button>(flash, "btnAutoFlash").PerformClick();
+        Assert.True(EcuEnd.Pump(20000, () => flash.Text.EndsWith("PROGRAMMED")));
+        flash.Close();
+        Assert.Equal(srec, got);
+        Assert.Contains(ecu.Received, p => p.Key == 0x46 && p.Value.SequenceEqual(new byte[] { 0x0B, 0x16, 0x21, 0x2C }));
+    }
+
+    [Fact]
+    public void ScopeTraceIsLoggedAndDrawnOnTrendChannelZero()
+    {
+        Menu("menuRealtime").PerformClick();
+        var trend = EcuEnd.Find<trendControl>(Application.OpenForms.OfType<frmRealtime>().Single(x => x.Owner == main), "ucTrend");
+        ecu.Send(0x73, Enumerable.Range(1, 51).SelectMany(i => new byte[] { 0, (byte)i, (byte)(i * 2000 >> 8), (byte)(i * 2000) }).ToArray());
+        Assert.True(EcuEnd.Pump(3000, () => Directory.GetFiles(".", "Scope_*.log").Any()));
+        var lines = File.ReadAllLines(Directory.GetFiles(".", "Scope_*.log").Single());
+        Assert.Equal(51, lines.Length);
+        Assert.StartsWith("2  ", lines[1]);
+        Assert.EndsWith(" 2000", lines[1]);
+        var h = (Dictionary<int, List<float>>)typeof(trendControl).GetField("history", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(trend);
+        Assert.Equal(51, h[0].Count(v => v == 90f));
+    }
+
+    [Fact]
+    public void IgnitionDebugCodesAreLogged()
+    {
+        string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PelsaLix.log");
+        long start = File.Exists(path) ? new FileInfo(path).Length : 0;
+        XmlConfigurator.Configure(new FileInfo(typeof(frmMain).Assembly.Location + ".config"));
+        foreach (char c in "IiFft?") ecu.Send(0x53, new byte[] { (byte)c, 0, 100, 0, 9 });
+        Func<string> log = () => { using (var s = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)) { s.Position = start; return new StreamReader(s).ReadToEnd(); } };
+        Assert.True(EcuEnd.Pump(3000, () => log().Contains(" Error (rpm ")));
+        Assert.All(new[] { "IgnSparkErr", "IgnChargeErr", "InjCloseErr", "InjOpenErr", "TriggErr" }, x => Assert.Contains(x, log()));
+    }
+
     public void Dispose()
     {
+        // The program's windows never leave the global events and keep their timers; a test's windows must not outlive it.
+        foreach (FieldInfo e in typeof(MyGlobalEvent).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Concat(typeof(MyGlobalMapEvent).GetFields(BindingFlags.NonPublic | BindingFlags.Static)))
+            e.SetValue(null, null);
+        var menus = Menu("menuSettings").DropDownItems.Cast<ToolStripItem>().Concat(Menu("menuMaps").DropDownItems.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()));
+        foreach (Form f in menus.Select(i => (Form)i.Tag).Concat(Application.OpenForms.OfType<Form>().Where(x => x.Owner == main)).ToList()) f.Dispose();
         main.Close();
         ecu.Dispose();
     }
