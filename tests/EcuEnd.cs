@@ -4,8 +4,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using PelsaLix;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -52,7 +54,7 @@ public sealed class EcuEnd : IDisposable
                 if (p.Count >= 4 && p.Count == 5 + p[2] * 256 + p[3])
                 {
                     byte[] data = p.Skip(4).Take(p.Count - 5).ToArray();
-                    if (p.Last() != (byte)p.Skip(1).Take(p.Count - 2).Sum(x => x)) { p.Clear(); continue; }
+                    if (!Frame(p[1], data).SequenceEqual(p)) { p.Clear(); continue; }
                     Received.Add(new KeyValuePair<byte, byte[]>(p[1], data));
                     var a = Answer?.Invoke(p[1], data);
                     if (a.HasValue) Send(a.Value.Key, a.Value.Value);
@@ -122,6 +124,18 @@ public sealed class EcuEnd : IDisposable
             act(f);
         };
         timer.Start();
+    }
+
+    /// <summary>Raises the control's PreviewKeyDown as a key press does.</summary>
+    public static void PreviewKey(Control c, Keys key)
+    {
+        typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new PreviewKeyDownEventArgs(key) });
+    }
+
+    /// <summary>The samples the trend holds, by channel.</summary>
+    public static Dictionary<int, List<float>> History(trendControl t)
+    {
+        return (Dictionary<int, List<float>>)typeof(trendControl).GetField("history", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t);
     }
 
     public static T Find<T>(Control parent, string name) where T : Control

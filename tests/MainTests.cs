@@ -194,7 +194,7 @@ public class MainTests : IDisposable
         Assert.Equal(205f, Convert.ToSingle(f.mapPar.m_Table.Rows[2][5]));
         var grid = EcuEnd.Find<SourceGrid.DataGrid>(f, "grid1");
         grid.Selection.Select(new Position(4, 6), new Position(4, 6));
-        typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new PreviewKeyDownEventArgs(Keys.A) });
+        EcuEnd.PreviewKey(grid, Keys.A);
         var sent = Written(f);
         Assert.Equal(222, sent[3 * 32 + 5]);
         Assert.Equal(3131, sent[31 * 32 + 31]);
@@ -259,7 +259,7 @@ public class MainTests : IDisposable
         Assert.Equal(51, lines.Length);
         Assert.StartsWith("2  ", lines[1]);
         Assert.EndsWith(" 2000", lines[1]);
-        var h = (Dictionary<int, List<float>>)typeof(trendControl).GetField("history", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(trend);
+        var h = EcuEnd.History(trend);
         Assert.Equal(51, h[0].Count(v => v == 90f));
     }
 

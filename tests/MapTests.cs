@@ -1,7 +1,6 @@
 using System;
 using System.IO.Ports;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using PelsaLix;
 using SourceGrid;
@@ -28,7 +27,7 @@ public class MapTests : IDisposable
     private void Key(Keys key, int r1, int c1, int r2, int c2)
     {
         grid.Selection.Select(new Position(r1, c1), new Position(r2, c2));
-        typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new PreviewKeyDownEventArgs(key) });
+        EcuEnd.PreviewKey(grid, key);
     }
 
     private float Cell(int r, int c) => Convert.ToSingle(grid[r, c].Value);

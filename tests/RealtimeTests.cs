@@ -100,7 +100,7 @@ public class RealtimeTests : IDisposable
         t.AddValue(1, 2f);
         t.AddValue(0, 3f);
         for (int i = 0; i < 600; i++) t.AddValue(2, i);
-        var h = (Dictionary<int, List<float>>)typeof(trendControl).GetField("history", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(t);
+        var h = EcuEnd.History(t);
         Assert.Equal(new[] { 1f, 3f }, h[0]);
         Assert.Equal(new[] { 2f }, h[1]);
         Assert.Equal(500, h[2].Count);
