@@ -53,6 +53,11 @@ public class ComTests : IDisposable
         Poll();
         Assert.Equal(new byte[] { 6, 2, 0, 0 }, maps.Last());
         Assert.Equal(2, maps.Count);
+
+        byte[] longMap = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
+        ecu.SendRaw(EcuEnd.Frame(0x66, longMap));
+        Poll();
+        Assert.Equal(longMap, maps.Last());
     }
 
     public void Dispose()

@@ -123,31 +123,32 @@ public class MainTests : IDisposable
     {
         var f = Group("Injection");
         var lines = new List<string> { "#MAP;0;1024" };
-        lines.AddRange(Enumerable.Range(0, 32).Select(r => string.Join(" ", Enumerable.Range(0, 32).Select(c => r * 100 + c))));
+        lines.AddRange(Enumerable.Range(0, 32).Select(r => string.Join(" ", Enumerable.Range(0, 32).Select(c => r * 100 + c - 100))));
+        File.WriteAllLines("maps.txt", lines);
+        new clsParamFile().OpenParamFile("maps.txt");
+        Assert.Equal(-0.1f, Convert.ToSingle(MapGrid()[1, 1].Value), 4);
         lines.Add("PARAMETERS");
         lines.Add("5032#MAP 2 extra#125");
         File.WriteAllLines("import.txt", lines);
         new clsParamFile().OpenParamFile("import.txt");
         Assert.Equal("12.5", Box<TextBox>(f, "MAP 2 extra [%]").Text);
-        Assert.Equal(0.331f, Convert.ToSingle(MapGrid()[4, 32].Value), 4);
+        Assert.Equal(0.231f, Convert.ToSingle(MapGrid()[4, 32].Value), 4);
     }
 
     [Fact]
-    public void DataLoggingWritesFileAfterHundredPackets()
+    public void DataLoggingWritesFileAfterHundredPacketsAndWhenSwitchedOff()
     {
         Menu("menuLogging").PerformClick();
-        try
-        {
-            for (int i = 0; i < 100; i++) ecu.Send(0x52, EcuEnd.LiveData(1000 + i, 0, 0, 0));
-            Assert.True(EcuEnd.Pump(5000, () => Directory.GetFiles(".", "DataLog_*.txt").Any()));
-            var log = File.ReadAllLines(Directory.GetFiles(".", "DataLog_*.txt").Single());
-            Assert.Equal(100, log.Length);
-            Assert.Equal("1099", log.Last().Split('\t')[1]);
-        }
-        finally
-        {
-            Menu("menuLogging").PerformClick();
-        }
+        for (int i = 0; i < 105; i++) ecu.Send(0x52, EcuEnd.LiveData(1000 + i, 0, 0, 0));
+        Assert.True(EcuEnd.Pump(5000, () => Directory.GetFiles(".", "DataLog_*.txt").Any()));
+        var log = File.ReadAllLines(Directory.GetFiles(".", "DataLog_*.txt").Single());
+        Assert.Equal(100, log.Length);
+        Assert.Equal("1099", log.Last().Split('\t')[1]);
+        Assert.True(EcuEnd.Pump(3000, () => clsELNEBEX4data.datas.First(d => d.name == "RPM").value == 1104));
+        Menu("menuLogging").PerformClick();
+        log = File.ReadAllLines(Directory.GetFiles(".", "DataLog_*.txt").Single());
+        Assert.Equal(105, log.Length);
+        Assert.Equal("1104", log.Last().Split('\t')[1]);
     }
 
     [Fact]
@@ -193,6 +194,7 @@ public class MainTests : IDisposable
         Assert.True(EcuEnd.Pump(3000, () => Convert.ToSingle(f.mapPar.m_Table.Rows[31][31]) == 3131f));
         Assert.Equal(205f, Convert.ToSingle(f.mapPar.m_Table.Rows[2][5]));
         var grid = EcuEnd.Find<SourceGrid.DataGrid>(f, "grid1");
+        EcuEnd.PreviewKey(grid, Keys.A);
         grid.Selection.Select(new Position(4, 6), new Position(4, 6));
         EcuEnd.PreviewKey(grid, Keys.A);
         var sent = Written(f);
@@ -207,10 +209,50 @@ public class MainTests : IDisposable
         var grid = EcuEnd.Find<ArrayGrid>(f, "grid1");
         Assert.True(EcuEnd.Pump(3000, () => Convert.ToDouble(grid.DataSource.GetValue(31, 31)) == 3131));
         Assert.Equal(205.0, grid.DataSource.GetValue(2, 5));
+        EcuEnd.PreviewKey(grid, Keys.A);
         EcuEnd.Find<Button>(f, "button1").PerformClick();
         var sent = Written(f);
         Assert.Equal(206, sent[2 * 32 + 5]);
         Assert.Equal(3132, sent[31 * 32 + 31]);
+    }
+
+    [Fact]
+    public void EditorWritesWhatItHoldsBeforeAnyRead()
+    {
+        var f = (Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[0]).DropDownItems[0].Tag;
+        f.Show();
+        var sent = Written(f);
+        Assert.All(sent.Values, v => Assert.Equal(0, v));
+    }
+
+    [Theory]
+    [InlineData(1, Keys.OemMinus, new byte[] { 1, 2, 0, 0, 0xFF, 0xFF })]
+    [InlineData(6, Keys.Oemplus, new byte[] { 2, 1, 0, 0, 1 })]
+    public void EditorSendsRealtimeEditAsRawValue(int map, Keys key, byte[] expected)
+    {
+        var f = (Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[map]).DropDownItems[0].Tag;
+        f.Show();
+        var grid = EcuEnd.Find<Grid>(f, "grid1");
+        EcuEnd.Find<CheckBox>(f, "chkRealtime").Checked = true;
+        grid.Selection.Select(new Position(1, 1), new Position(1, 1));
+        EcuEnd.PreviewKey(grid, key);
+        Assert.True(EcuEnd.Pump(3000, () => ecu.Received.Any(p => p.Key == 113)));
+        Assert.Equal(expected, ecu.Received.Single(p => p.Key == 113).Value);
+    }
+
+    [Fact]
+    public void WindowsHideWhenTheUserClosesThemAndCloseWhenTheApplicationExits()
+    {
+        var map = (ToolStripMenuItem)Menu("menuMaps").DropDownItems[0];
+        foreach (Form f in new[] { Group("Injection") }.Concat(map.DropDownItems.Cast<ToolStripItem>().Select(i => (Form)i.Tag)))
+        {
+            foreach (CloseReason reason in new[] { CloseReason.UserClosing, CloseReason.ApplicationExitCall })
+            {
+                var e = new FormClosingEventArgs(reason, false);
+                typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { e });
+                Assert.Equal(reason == CloseReason.UserClosing, e.Cancel);
+            }
+        }
     }
 
     [Fact]
@@ -240,6 +282,8 @@ public class MainTests : IDisposable
         ports.Items.Add(ecu.AppPath);
         ports.SelectedItem = ecu.AppPath;
         typeof(frmFlashProgrammer).GetField("sFilename", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(flash, Path.GetFullPath("fw.srec"));
+        EcuEnd.Find<Button>(flash, "btnConnect").PerformClick();
+        EcuEnd.Pump(100);
         EcuEnd.Find<Button>(flash, "btnAutoFlash").Enabled = true;
         EcuEnd.Find<Button>(flash, "btnAutoFlash").PerformClick();
         Assert.True(EcuEnd.Pump(20000, () => flash.Text.EndsWith("PROGRAMMED")));

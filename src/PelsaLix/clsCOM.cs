@@ -199,7 +199,7 @@ namespace PelsaLix
                                 // The high byte is scaled here and the low byte is added in state
                                 // 3; with 3 then 0x10, dlen becomes 784.
                                 dlen *= 256;
-                                myCRC8 += (byte)dlen;
+                                myCRC8 += (byte)(dlen / 256);
                                 pPlace++;
                                 // A high byte of 8 or more gives at least 2048 and resets to sync,
                                 // so a corrupt length never sizes the buffer beyond 2047 bytes.
@@ -438,7 +438,11 @@ namespace PelsaLix
                             index++;
                         }
                     }
-                    catch (Exception ex) { }
+                    catch (Exception ex)
+                    {
+                        log.Error("ReadEEreturn " + osoaa.ToString() + ": " + ex.Message);
+                        eeCollection.Remove(eeCollection.FirstOrDefault(x => x.offset == osoaa));
+                    }
 
 
                     
@@ -593,7 +597,7 @@ namespace PelsaLix
                         }
                     }
                     //Write the string to a file.
-                    System.IO.File.AppendAllLines("Scope_" + DateTime.Now.ToString("hhmm") + ".log", lines);
+                    System.IO.File.AppendAllLines("Scope_" + DateTime.Now.ToString("HHmm") + ".log", lines);
                     MyGlobalEvent.FireScopeEvent(eve);
                     break;
 
@@ -978,6 +982,7 @@ namespace PelsaLix
             }
             catch (Exception eee)
             {
+                log.Error("updateData: " + eee.Message);
             }
         }
 

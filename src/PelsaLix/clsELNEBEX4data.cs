@@ -9,7 +9,8 @@ namespace PelsaLix
     public class clsELNEBEX4data
     {
         /// <summary>
-        /// Log lines are buffered 100 at a time and written to disk only when the buffer fills.
+        /// Log lines are buffered 100 at a time and written to disk when the buffer fills or
+        /// logging is switched off.
         /// </summary>
         public static string[] logData = new string[100];
         static int logndex = 0;
@@ -44,6 +45,12 @@ namespace PelsaLix
                 {
                     sFileName = "DataLog_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
                 }
+                if (!value && logndex > 0)
+                {
+                    File.AppendAllLines(sFileName, logData.Take(logndex));
+                    logndex = 0;
+                    logData = new string[100];
+                }
                 _logActive = value;  // set method
             }
         }
@@ -59,8 +66,6 @@ namespace PelsaLix
                     logData[logndex] += "\t" + datas.ElementAt(i).value.ToString();
                 }
                 logndex++;
-                // Lines still buffered when logging is switched off stay in logData and are
-                // written with the next full batch.
                 if(logndex>=100)
                 {
                     // The file name is relative, so it lands in the process's current directory.

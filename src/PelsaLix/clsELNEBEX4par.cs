@@ -492,6 +492,7 @@ namespace PelsaLix
                     }
                     catch (Exception e)
                     {
+                        System.Windows.Forms.MessageBox.Show(e.Message, fullPath);
                     }
                 }
             }

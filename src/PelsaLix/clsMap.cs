@@ -91,8 +91,7 @@ namespace PelsaLix
                 // Column headers are 0, 350, 700 ... 10850, the column index times 350.
                 m_Table.Columns.Add((i * 350).ToString(), typeof(float));
             }
-            // Loop runs 0 to 32 inclusive, so the table gets 33 rows against 32 columns.
-            for(int i=0;i<=32;i++)
+            for(int i=0;i<32;i++)
             {
                 AddRow(i);
             }

@@ -54,11 +54,11 @@ namespace PelsaLix
                 y2++;
 
             }
-            while (cols[0] == "#MAP");
+            while (cols[0] == "#MAP" && i < linesArray.Length);
 
-            // Lines up to the one containing PARAM are skipped. The line that ended the map loop
-            // is checked first.
-            while (!text.Contains("PARAM"))
+            // Lines up to the one containing PARAM, or to the end of the file, are skipped. The
+            // line that ended the map loop is checked first.
+            while (!text.Contains("PARAM") && i < linesArray.Length)
             {
                 if (cols[0] == "#SECTORX")
                 {
@@ -108,7 +108,7 @@ namespace PelsaLix
                 if (myEventArgs.eePar != null)
                 {
                     if (myEventArgs.eePar.valType == eeType.SNG)
-                        myEventArgs.eePar.value = Convert.ToSingle(cols[2]);
+                        myEventArgs.eePar.value = Convert.ToSingle(cols[2], System.Globalization.CultureInfo.InvariantCulture);
                     else
                         myEventArgs.eePar.value = Convert.ToInt32(cols[2]);
 

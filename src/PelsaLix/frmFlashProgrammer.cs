@@ -189,6 +189,7 @@ namespace PelsaLix
             {
                 // Cancel comm sequence.
                 ProgramState = 0;
+                timerDotNotReceived.Stop();
                 btnProg.Text = "START PROGRAMMING";
                 txtBuffer.AppendText(" \nOhjelmointi keskeytetty! Ole hyvä ja ohjelmoi laite uudelleen.");
                 txtBuffer.AppendText(" Kytke laitteesta virrat pois ja takasin päälle!");
@@ -531,9 +532,8 @@ namespace PelsaLix
                 timerSendFile_Tick(null, null);
             }
             // Lines are paced by the unit. Each '.' sets dotReceived, and only then does the next
-            // line go out; timer2_Tick clears the flag after every write. Files of 10 lines or
-            // fewer are not advanced from here.
-            if ((ProgramState == 3) && (maxCount > 10) && dotReceived)
+            // line go out; timer2_Tick clears the flag after every write.
+            if ((ProgramState == 3) && (maxCount > 0) && dotReceived)
             {
                 timer2_Tick(null, null);
             }
@@ -588,14 +588,16 @@ namespace PelsaLix
                     {
                         // Only one read is outstanding at a time. Each completion copies its bytes
                         // out of the shared 100-byte buffer before kickoffRead issues the next
-                        // read into that same buffer.
-                        serialPort1.BaseStream.BeginRead(buffer, 0, buffer.Length, delegate (System.IAsyncResult ar)
+                        // read into that same buffer. A read is ended on the stream it was
+                        // issued on, which is no longer the port's once the port is reopened.
+                        Stream stream = serialPort1.BaseStream;
+                        stream.BeginRead(buffer, 0, buffer.Length, delegate (System.IAsyncResult ar)
                         {
                                   try
                                   {
                                       if (serialPort1.IsOpen)
                                       {
-                                          int actualLength = serialPort1.BaseStream.EndRead(ar);
+                                          int actualLength = stream.EndRead(ar);
                                           byte[] received = new byte[actualLength];
                                           Buffer.BlockCopy(buffer, 0, received, 0, actualLength);
                                           BeginInvoke(new Action(() => RaiseAppSerialDataEvent(received)));
@@ -611,10 +613,10 @@ namespace PelsaLix
                                   {
                                   }
                                   Application.DoEvents();
-                                  // The loop ends by itself once the port is closed, because
-                                  // kickoffRead checks IsOpen before issuing another read. Errors
-                                  // from a closing port are caught above.
-                                  kickoffRead();
+                                  // The loop ends by itself once the port is closed or reopened,
+                                  // since another read is issued only on the stream of this one.
+                                  // Errors from a closing port are caught above.
+                                  if (serialPort1.IsOpen && serialPort1.BaseStream == stream) kickoffRead();
                               }, null);
                     }
                     ;

@@ -163,6 +163,7 @@ namespace PelsaLix
         private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             timerComm.Stop();
+            clsELNEBEX4data.saveFileActive = false;
             if (port.IsOpen)
             {
                 port.Close();

@@ -57,11 +57,12 @@ namespace PelsaLix
             _com = com;
             _group = mapPar.label;
             mlabel = mapPar.label;
-            // These static events keep a reference to this form. FormClosing hides the form
-            // instead of closing it, so the handlers keep running while it is hidden.
+            // These static events keep a reference to this form until it is disposed. A user's
+            // close hides the form, so the handlers keep running while it is hidden.
             MyGlobalEvent.MyParamEvent += SampleEventHandler;
             MyGlobalMapEvent.MAPEvent += MapEventHandler;
             MyGlobalEvent.MyDataEvent += DataEventHandler;
+            Disposed += delegate { MyGlobalEvent.MyParamEvent -= SampleEventHandler; MyGlobalMapEvent.MAPEvent -= MapEventHandler; MyGlobalEvent.MyDataEvent -= DataEventHandler; };
             points = new System.Collections.Generic.List<Point>();
 
             Text = mapPar.label;
@@ -217,8 +218,8 @@ namespace PelsaLix
             pbL2.Location = p;
             if (chkLine.Checked)
             {
-                Pen myPen = new Pen(Color.Red, 2);
-                Graphics graph = grid1.CreateGraphics();
+                using (Pen myPen = new Pen(Color.Red, 2))
+                using (Graphics graph = grid1.CreateGraphics())
                 if (points.Count > 1)
                 {
                     // A point is drawn only from the next update on, and only once at least two
@@ -291,6 +292,7 @@ namespace PelsaLix
                         valueChanged = true;
                     }
                 }
+                frm.Dispose();
             }
             else
             if (e.KeyValue == 187 || e.KeyValue == 189)
@@ -619,17 +621,18 @@ namespace PelsaLix
                 // neighbour.
                 localInt = Convert.ToInt16(Convert.ToDouble(grid1[r, c].Value) / mapPar.scale);
                 // This splits the raw value into high and low bytes, high first. For example, 1000
-                // gives 1000 / 256 = 3 and 1000 - 3 * 256 = 232.
-                localInt = (short)(localInt / 256);
-                b[4] = Convert.ToByte(localInt);
+                // gives 1000 >> 8 = 3 and 1000 - 3 * 256 = 232, and -1 gives 0xFF and 0xFF.
+                localInt = (short)(localInt >> 8);
+                b[4] = (byte)localInt;
                 var localInt2 = Convert.ToInt16(Convert.ToDouble(grid1[r, c].Value) / mapPar.scale);
-                b[5] = Convert.ToByte(localInt2 - (localInt) * 256);
+                b[5] = (byte)(localInt2 - (localInt) * 256);
                 _com.sendElnebex4ComPacket(113, b, 6); //2 offset bytes 2 data bytes
                 Text = mlabel + " " + mapPar.getName() + b[0].ToString() + " Sending X: " + b[3].ToString() + " Y: " + b[2].ToString() + " val " + localInt2.ToString();
             }
             else
             {
-                localInt = Convert.ToByte((grid1[r, c].Value));
+                // The raw value is clamped to 0 to 255, as btnWrite_Click does.
+                localInt = Convert.ToByte(Math.Max(0, Math.Min(255, Convert.ToDouble(grid1[r, c].Value) / mapPar.scale)));
                 b[4] = (byte)localInt;
                 _com.sendElnebex4ComPacket(113, b, 5); //2 offset bytes 1 data byte
                 Text = mlabel + " " + mapPar.getName() + b[0].ToString() + " Sending X: " + b[3].ToString() + " Y: " + b[2].ToString() + " val " + localInt.ToString();
@@ -638,9 +641,9 @@ namespace PelsaLix
 
         private void frmMaps_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The form only really closes when its owner closes; otherwise it hides, and the grid
-            // contents and subscriptions stay intact.
-            if (e.CloseReason != CloseReason.FormOwnerClosing)
+            // A user's close only hides the form, and the grid contents and subscriptions stay
+            // intact; any other close, such as the owner's or the application's, closes it.
+            if (e.CloseReason == CloseReason.UserClosing)
             {
                 Hide();
                 e.Cancel = true;
@@ -677,7 +680,7 @@ namespace PelsaLix
                 b[3] = col = Convert.ToByte(I - (b[2]) * m_MAPLOADCount);
                 row = (byte)(row + 1);
                 col = (byte)(col + 1);
-                double t = Convert.ToInt16(((float)grid1[row, col].Value) / mapPar.scale);
+                double t = Convert.ToInt16(Convert.ToSingle(grid1[row, col].Value) / mapPar.scale);
                 if (mBytecount == 2)
                 {
                     int newValue;

@@ -51,10 +51,11 @@ namespace PelsaLix
             _group = mapPar.label;
             mlabel = mapPar.label;
 
-            // These subscriptions are never removed, so the handlers keep running while the form
-            // is hidden.
+            // These subscriptions are removed when the form is disposed, so the handlers keep
+            // running while the form is hidden.
             MyGlobalEvent.MyParamEvent += SampleEventHandler;
             MyGlobalMapEvent.MAPEvent += MapEventHandler;
+            Disposed += delegate { MyGlobalEvent.MyParamEvent -= SampleEventHandler; MyGlobalMapEvent.MAPEvent -= MapEventHandler; };
 
             this.Text = mapPar.label;
 
@@ -177,8 +178,9 @@ namespace PelsaLix
 
         private void grid1_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
-            // Only the first selected region is passed on. With an empty selection, First()
-            // throws.
+            // Only the first selected region is passed on. With an empty selection the key is
+            // ignored.
+            if (!grid1.Selection.GetSelectionRegion().Any()) return;
             Range r = grid1.Selection.GetSelectionRegion().First();
 
             var mc1 = r.Start.Column;
@@ -420,9 +422,9 @@ namespace PelsaLix
         private void frmMapsDataSource_FormClosing(object sender, FormClosingEventArgs e)
         {
 
-             // The form is only hidden unless its owner closes. The instance and its event
-             // subscriptions therefore stay alive, and the window can be shown again.
-             if (e.CloseReason != CloseReason.FormOwnerClosing)
+             // A user's close only hides the form. The instance and its event subscriptions
+             // therefore stay alive, and the window can be shown again.
+             if (e.CloseReason == CloseReason.UserClosing)
             {
                 Hide();     // Hide the form
                 e.Cancel = true;        // Set this so the form does not get closed down

@@ -62,11 +62,12 @@ namespace PelsaLix
             _group = mapPar.label;
             mlabel = mapPar.label;
 
-            // Subscribed once, in the constructor. Because closing only hides the form, the
-            // handlers keep running while it is hidden.
+            // Subscribed once, in the constructor, and left when the form is disposed. Because a
+            // user's close only hides the form, the handlers keep running while it is hidden.
             MyGlobalEvent.MyParamEvent += new EventHandler<ParamEventArgs>(SampleEventHandler);
 
             MyGlobalMapEvent.MAPEvent += new EventHandler<MAPEventArgs>(MapEventHandler);
+            Disposed += delegate { MyGlobalEvent.MyParamEvent -= SampleEventHandler; MyGlobalMapEvent.MAPEvent -= MapEventHandler; };
 
             this.Text = mapPar.label;
         }
@@ -193,8 +194,9 @@ namespace PelsaLix
 				var ss = mapPar.scale;
 			}
 
-			 // First() throws when nothing is selected. Rcount and Ccount hold the range's End
+			 // A key with nothing selected changes nothing. Rcount and Ccount hold the range's End
 			 // position, not a count.
+			 if (!grid1.Selection.GetSelectionRegion().Any()) return;
 			 var range = grid1.Selection.GetSelectionRegion().First();
 
 			var Cstart = range.Start.Column;
@@ -489,14 +491,14 @@ namespace PelsaLix
 
 		private void frmMapsTable_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			if (e.CloseReason == CloseReason.FormOwnerClosing)
+			if (e.CloseReason != CloseReason.UserClosing)
 			{
 
 			}
 			else
 			{
 				this.Hide();
-				// Unless the owner is closing, the close becomes a hide, so the same instance, its
+				// A user's close becomes a hide, so the same instance, its
 				// table and its subscriptions are reused when the form is shown again.
 				e.Cancel = true; // this cancels the close event.
 			}

@@ -39,6 +39,7 @@ namespace PelsaLix
             InitializeComponent();
             this.Text = _group;
             MyGlobalEvent.MyParamEvent += SampleEventHandler;
+            Disposed += delegate { MyGlobalEvent.MyParamEvent -= SampleEventHandler; };
             
             Control tmpcont = panel1;
             
@@ -280,7 +281,7 @@ namespace PelsaLix
             // The control is looked up by name across the whole form. It is stored into the
             // event's data before the group check.
             Control obj = this.Controls.Find(ctrlName, true).FirstOrDefault();
-            if (obj != null)
+            if (obj != null && e.eeData != null)
             {
                 e.eeData.obj = obj;
             }
@@ -447,14 +448,14 @@ namespace PelsaLix
                 return;
             }
             // Keys not matched by a branch below are suppressed. A separator key is suppressed
-            // once the text already holds '.'.
+            // once the text already holds '.' or ','.
             if ((e.KeyValue >= 48 && e.KeyValue <= 57) || (e.KeyValue >= 96 && e.KeyValue <= 105))
             {
                 e.SuppressKeyPress = false;
             }
             else if (e.KeyValue == 190 || e.KeyValue == 188 || e.KeyValue == 110) //, .
             {
-                if (((TextBox)sender).Text.Contains('.'))
+                if (((TextBox)sender).Text.IndexOfAny(new[] { '.', ',' }) >= 0)
                 {
                     e.SuppressKeyPress = true;
                 }
@@ -528,8 +529,8 @@ namespace PelsaLix
         private void frmParameters_FormClosing(object sender, FormClosingEventArgs e)
         {
             // A user close only hides the window, so its fields and its MyParamEvent subscription
-            // live on. Only an owner close lets the form close.
-            if(e.CloseReason != CloseReason.FormOwnerClosing)
+            // live on. Any other close, such as the owner's, lets the form close.
+            if(e.CloseReason == CloseReason.UserClosing)
             {
                 this.Hide();
                 e.Cancel = true;
@@ -578,7 +579,7 @@ namespace PelsaLix
 
         private void frmParameters_VisibleChanged(object sender, EventArgs e)
         {
-            if (tab != null && tab.SelectedTab.Text.IndexOfAny("PID".ToCharArray(), 0) >= 0)
+            if (tab != null && tab.SelectedTab.Text.Contains("PID"))
             {
                 // The form's visibility and the selected page index are passed to PIDrequests.
                 _com.PIDrequests(Visible, (byte)tab.SelectedIndex);

@@ -106,7 +106,7 @@ namespace PelsaLix
                 // kept at 300 or more and position at 10 or more, so the window cannot be restored
                 // off screen or collapsed.
                 string[] dataItems = scopeData.Split(';');
-                if (dataItems.Length >= 3)
+                if (dataItems.Length >= 4)
                 {
                     Height = Math.Max(Convert.ToInt32(dataItems[0]), 300);
                     Width = Math.Max(Convert.ToInt32(dataItems[1]), 300);
@@ -260,7 +260,7 @@ namespace PelsaLix
             /* update data source */
 
             /* scroll data samples */
-            for (i = 0; i < (src.Length - 2); i++)
+            for (i = 0; i < (src.Length - 1); i++)
             {
                 src.Samples[i].x = i;
                 src.Samples[i].y = src.Samples[i + 1].y;
