@@ -40,7 +40,10 @@ public class MainTests : IDisposable
         return f;
     }
 
-    private Grid MapGrid() => EcuEnd.Find<Grid>((Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[0]).DropDownItems[0].Tag, "grid1");
+    /// <summary>The window of a map's menu: view 0 is the Editor, 1 the Table and 2 the Array.</summary>
+    private Form MapWindow(int map, int view) => (Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[map]).DropDownItems[view].Tag;
+
+    private Grid MapGrid() => EcuEnd.Find<Grid>(MapWindow(0, 0), "grid1");
 
     private static T Box<T>(Form f, string label) where T : Control
     {
@@ -173,7 +176,7 @@ public class MainTests : IDisposable
 
     private Form MapView(int index)
     {
-        var f = (Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[0]).DropDownItems[index].Tag;
+        var f = MapWindow(0, index);
         f.Show();
         ecu.Answer = (cmd, d) => cmd == 102 ? new KeyValuePair<byte, byte[]>(0x66, d[1] == 2 ? Row(d[2], d[2] * 100) : new byte[] { 0, d[1], 0, 0 }.Concat(new byte[64]).ToArray()) : (KeyValuePair<byte, byte[]>?)null;
         EcuEnd.Find<Button>(f, "btnRead").PerformClick();
@@ -219,7 +222,7 @@ public class MainTests : IDisposable
     [Fact]
     public void EditorWritesWhatItHoldsBeforeAnyRead()
     {
-        var f = (Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[0]).DropDownItems[0].Tag;
+        var f = MapWindow(0, 0);
         f.Show();
         var sent = Written(f);
         Assert.All(sent.Values, v => Assert.Equal(0, v));
@@ -230,7 +233,7 @@ public class MainTests : IDisposable
     [InlineData(6, Keys.Oemplus, new byte[] { 2, 1, 0, 0, 1 })]
     public void EditorSendsRealtimeEditAsRawValue(int map, Keys key, byte[] expected)
     {
-        var f = (Form)((ToolStripMenuItem)Menu("menuMaps").DropDownItems[map]).DropDownItems[0].Tag;
+        var f = MapWindow(map, 0);
         f.Show();
         var grid = EcuEnd.Find<Grid>(f, "grid1");
         EcuEnd.Find<CheckBox>(f, "chkRealtime").Checked = true;
@@ -243,8 +246,7 @@ public class MainTests : IDisposable
     [Fact]
     public void WindowsHideWhenTheUserClosesThemAndCloseWhenTheApplicationExits()
     {
-        var map = (ToolStripMenuItem)Menu("menuMaps").DropDownItems[0];
-        foreach (Form f in new[] { Group("Injection") }.Concat(map.DropDownItems.Cast<ToolStripItem>().Select(i => (Form)i.Tag)))
+        foreach (Form f in new[] { Group("Injection"), MapWindow(0, 0), MapWindow(0, 1), MapWindow(0, 2) })
         {
             foreach (CloseReason reason in new[] { CloseReason.UserClosing, CloseReason.ApplicationExitCall })
             {
