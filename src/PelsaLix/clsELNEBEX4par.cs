@@ -39,7 +39,7 @@ namespace PelsaLix
         {
             // Software
             ICollection<clsPar> parC = new List<clsPar>() {
-                new clsPar("VERSION", "TextBox", 0, "NAME", "info", 0, eeType.arr, 1, 30, 19)
+                new clsPar("VERSION", "TextBox", 0, "NAME", "info", 0, eeType.arr, 1, clsCOM.NAME_PAR_OFFSET, 19)
 
             };
 
@@ -47,7 +47,7 @@ namespace PelsaLix
             // The list is taken over as it is, so the entry created above stays first and the Adds
             // below follow it.
             parCollection = parC;
-            parCollection.Add(new clsPar("VERSION", "TextBox", 0, "INFO", "info, esim Inj koko, PWM käytöt", 0, eeType.arr, 1, 50, 100));
+            parCollection.Add(new clsPar("VERSION", "TextBox", 0, "INFO", "info, esim Inj koko, PWM käytöt", 0, eeType.arr, 1, clsCOM.INFO_PAR_OFFSET, 100));
             // The addresses count down from 29999 (30*1000-1) so these version fields sit apart
             // from the setting blocks below.
             parCollection.Add(new clsPar("VERSION", "TextBox", 0, "SW_VER", "Software version", 0, eeType.SNG, 1, 30*1000-1));
@@ -60,11 +60,11 @@ namespace PelsaLix
             uint c = 0;
             // c++ is a post-increment, so the first General entry is at 200, the next at 204, and
             // UART2 protocol ends up at 216.
-            parCollection.Add(new clsPar("General", "TextBox", 0, "RPM limit (fuel)", "Bensan syöttö katkaistaan", 0, eeType.U16, 1, 200 + 4 * c++));
-            parCollection.Add(new clsPar("General", "TextBox", 0, "RPM limit (Ign)", "Sytytys katkaistaan", 0, eeType.U16, 1, 200 + 4 * c++));
-            parCollection.Add(new clsPar("General", "TextBox", 0, "limit (3)", "--", 0, eeType.U16, 1, 200 + 4 * c++));
-            parCollection.Add(new clsPar("General", "TextBox", 0, "limit (4)", "--", 0, eeType.U16, 1, 200 + 4 * c++));
-            parCollection.Add(new clsPar("General", "ComboBox", 0, "UART2 protocol", "OFF|MRTech|Megasquirt", 0, eeType.U8, 1, 200 + 4 * c++));
+            parCollection.Add(new clsPar("General", "TextBox", 0, "RPM limit (fuel)", "Bensan syöttö katkaistaan", 0, eeType.U16, 1, clsCOM.GEN_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("General", "TextBox", 0, "RPM limit (Ign)", "Sytytys katkaistaan", 0, eeType.U16, 1, clsCOM.GEN_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("General", "TextBox", 0, "limit (3)", "--", 0, eeType.U16, 1, clsCOM.GEN_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("General", "TextBox", 0, "limit (4)", "--", 0, eeType.U16, 1, clsCOM.GEN_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("General", "ComboBox", 0, "UART2 protocol", "OFF|MRTech|Megasquirt", 0, eeType.U8, 1, clsCOM.GEN_PAR_OFFSET + 4 * c++));
             // c must be zero again before the ignition block starts.
             c = 0;
             
@@ -73,17 +73,17 @@ namespace PelsaLix
             // The three ignition singles, the 12 firing-order slots, the 12 corrections and the 6
             // charge times all share one c. That gives 7500..7508, then 7512..7556, 7560..7604 and
             // 7608..7628. Inserting an entry here moves every later address in the block.
-            parCollection.Add(new clsPar("Ignition", "TextBox", 0, "Sylinterien määrä", "--", 0, eeType.S16, 1, 7500 + 4 * c++));
-            parCollection.Add(new clsPar("Ignition", "TextBox", 0, "Syl asteet", "90-120-180", 0, eeType.S16, 1, 7500 + 4 * c++));
-            parCollection.Add(new clsPar("Ignition", "TextBox", 0, "Ignition offset", "Suurentaa ennakkoa jos trigger ei ole kohdallaan, pidä arvo positiivisena.", 0, eeType.S16, .1, 7500 + 4 * c++));
-            for (int i = 1; i <= 12; i += 1) parCollection.Add(new clsPar("Ignition", "TextBox", i, "Sytytysjärjestys", "yleensä 1342, 153624", 0, eeType.S16, 1, 7500 + 4 * c++));
-            for (int i = 1; i <= 12; i += 1) parCollection.Add(new clsPar("Ignition", "TextBox", i, "Sytytyskorjaus", "Sylinterikohtainen korjaus", 0, eeType.S16, .1, 7500 + 4 * c++));
+            parCollection.Add(new clsPar("Ignition", "TextBox", 0, "Sylinterien määrä", "--", 0, eeType.S16, 1, clsCOM.IGN_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("Ignition", "TextBox", 0, "Syl asteet", "90-120-180", 0, eeType.S16, 1, clsCOM.IGN_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("Ignition", "TextBox", 0, "Ignition offset", "Suurentaa ennakkoa jos trigger ei ole kohdallaan, pidä arvo positiivisena.", 0, eeType.S16, .1, clsCOM.IGN_PAR_OFFSET + 4 * c++));
+            for (int i = 1; i <= 12; i += 1) parCollection.Add(new clsPar("Ignition", "TextBox", i, "Sytytysjärjestys", "yleensä 1342, 153624", 0, eeType.S16, 1, clsCOM.IGN_PAR_OFFSET + 4 * c++));
+            for (int i = 1; i <= 12; i += 1) parCollection.Add(new clsPar("Ignition", "TextBox", i, "Sytytyskorjaus", "Sylinterikohtainen korjaus", 0, eeType.S16, .1, clsCOM.IGN_PAR_OFFSET + 4 * c++));
 
             // This constructor takes no address and does not touch c, so the charge-time addresses
             // on the next line carry straight on from the corrections. The display values run 6,
             // 8, ... 16.
             for (int i = 1; i <= 6; i += 1) parCollection.Add(new clsPar(true, "Ignition", "", "TextBox", i, "Voltage", "Volt", (4 + i * 2)));
-            for (int i = 1; i <= 6; i += 1) parCollection.Add(new clsPar("Ignition", "TextBox", i, "Latausaika ms", "Yleensä 1-5ms", 0, eeType.S16, .001, 7500 + 4 * c++));
+            for (int i = 1; i <= 6; i += 1) parCollection.Add(new clsPar("Ignition", "TextBox", i, "Latausaika ms", "Yleensä 1-5ms", 0, eeType.S16, .001, clsCOM.IGN_PAR_OFFSET + 4 * c++));
 
             // Fixed at 7632, just past the last charge time at 7628. Ignition Mode sits at 7636,
             // right after it.
@@ -93,7 +93,7 @@ namespace PelsaLix
 
             // The trigger settings use fixed addresses. Most are 4 apart, but the U16 fields from
             // 1024 on are only 2 apart.
-            parCollection.Add(new clsPar("Ignition", "ComboBox", 0, "Trigger Mode", "CAM + CRANK|CAM only|CRANK only", 0, eeType.S16, 1, 1000));
+            parCollection.Add(new clsPar("Ignition", "ComboBox", 0, "Trigger Mode", "CAM + CRANK|CAM only|CRANK only", 0, eeType.S16, 1, clsCOM.TRIG_PAR_OFFSET));
             parCollection.Add(new clsPar("Ignition", "ComboBox", 0, "CAM tyyppi", "Normal sync|Nissan CAS|1JZ VVTi|Subaru|Nissan Sync|Lancia cam|Mitsu Evo|spare Sync7|spare Sync8|spare Sync9", 0, eeType.S16, 1, 1004));
             parCollection.Add(new clsPar("Ignition", "ComboBox", 0, "CRANK tyyppi", "Normal|Nissan CAS|1JZ VVTi|Subaru|60-2|Normal 2|TDC_2+1|12-1|Missing Tooth|36-2-2-2|spare_10", 0, eeType.S16, 1, 1008));
             parCollection.Add(new clsPar("Ignition", "ComboBox", 0, "CAM reuna", "Laskeva reauna|Nouseva reuna", 0, eeType.S16, 1, 1012));
@@ -136,13 +136,13 @@ namespace PelsaLix
             c = 0;
             // c counts here only for the first two entries, 5000 and 5004. MAP 2 extra is fixed at
             // 5032.
-            parCollection.Add(new clsPar("Injection", "ComboBox", 0, "Injection Mode", "Seqvential|Wasted|Simultanous", 0, eeType.U8, 1, 5000 + 4 * c++));
-            parCollection.Add(new clsPar("Injection", "TextBox", 0, "Start Help aika [s]", "", 0, eeType.U32, .001, 5000 + 4 * c++));
+            parCollection.Add(new clsPar("Injection", "ComboBox", 0, "Injection Mode", "Seqvential|Wasted|Simultanous", 0, eeType.U8, 1, clsCOM.INJ_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("Injection", "TextBox", 0, "Start Help aika [s]", "", 0, eeType.U32, .001, clsCOM.INJ_PAR_OFFSET + 4 * c++));
             parCollection.Add(new clsPar("Injection", "TextBox", 0, "MAP 2 extra [%]", "", 0, eeType.U16, .1/*precission*/, 5032));
             // With c=2 the six opening times take 5008..5028, which sits between Start Help (5004)
             // and MAP 2 extra (5032).
             c = 2;
-            for (int i = 1; i <= 6; i += 1) parCollection.Add(new clsPar("Injection", "TextBox", i, "Suuttimen avausaika [ms]", "", 0, eeType.U16, .001, 5000 + 4 * c++));
+            for (int i = 1; i <= 6; i += 1) parCollection.Add(new clsPar("Injection", "TextBox", i, "Suuttimen avausaika [ms]", "", 0, eeType.U16, .001, clsCOM.INJ_PAR_OFFSET + 4 * c++));
             c = 0;
             // The 12 correction factors take 5100..5144. The firing order then starts at 5148,
             // right after them.
@@ -221,12 +221,12 @@ namespace PelsaLix
             // Each channel has a 20-byte block starting at 2000+20i, so the last channel (i=15)
             // spans 2300..2316. The order of the Adds does not follow the address order.
             parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "ComboBox", 0, "Tyyppi", "Normal|Norm1|Norm2|NarrowBand|WideBand|NTC", 0, eeType.U8, 1, 2016 + 20 * i));
-            parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "TextBox", 0, "Scale", "", 0, eeType.SNG, 1, 2000 + 20 * i, new clsDataRel(measNames[i], "arvo:", 0)));
+            parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "TextBox", 0, "Scale", "", 0, eeType.SNG, 1, clsCOM.MEAS_PAR_OFFSET + 20 * i, new clsDataRel(measNames[i], "arvo:", 0)));
             parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "TextBox", 0, "Hig hOffset", "", 0, eeType.SNG, 1, 2008 + 20 * i));
             parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "TextBox", 0, "Low Offset", "", 0, eeType.SNG, 1, 2004 + 20 * i));
             parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "TextBox", 0, "Filter", "", 0, eeType.SNG, 1, 2012 + 20 * i));
              // History Max uses its own 4-byte stride, so the 16 channels take 1800..1860.
-             parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "TextBox", 0, "History Max", "", 0, eeType.SNG, 1, 1800 + 4 * i));
+             parCollection.Add(new clsPar("MEASUREMENTS", measNames[i], "TextBox", 0, "History Max", "", 0, eeType.SNG, 1, clsCOM.MEAS_PAR_HIGHEST_OFFSET + 4 * i));
 
             // The warning fields use a 24-byte stride from 2500. The last channel's delay is at
             // 2520+360 = 2880.
@@ -244,7 +244,7 @@ namespace PelsaLix
             // line of one relay uses the same c. Relay 5 runs 3564..3576.
             for (int i = 0; i < 5; i++) { 
             // The live-value bits are c+1 for the state and 9+c for the output drive.
-            parCollection.Add(new clsPar("RELE Ohj.", "RELE" + (i + 1).ToString(), "ComboBox", 0, "Input item", inputItems, 0, eeType.S16, 1, 3500+16*c, new clsDataRel("RELAY bits", "Nyk. tila:", c + 1))); //ei samaa formaattia kuin defaultissa
+            parCollection.Add(new clsPar("RELE Ohj.", "RELE" + (i + 1).ToString(), "ComboBox", 0, "Input item", inputItems, 0, eeType.S16, 1, clsCOM.OUTPUT_PAR_OFFSET+16*c, new clsDataRel("RELAY bits", "Nyk. tila:", c + 1))); //ei samaa formaattia kuin defaultissa
             parCollection.Add(new clsPar("RELE Ohj.", "RELE" + (i + 1).ToString(), "ComboBox", 0, "Funktio", "--|Suurempi kuin|Pienempi kuin|Fuel Pump|Ignition|Water Pump|Error Led", 0, eeType.S16, 1, 3508+16*c, new clsDataRel("RELAY bits", "Nyk.Ohj:", 9 + c)));
             parCollection.Add(new clsPar("RELE Ohj.", "RELE" + (i+1).ToString(), "TextBox", 0, "Arvo", "", 0, eeType.S16, 1, 3504 + 16 * c));
             parCollection.Add(new clsPar("RELE Ohj.", "RELE" + (i + 1).ToString(), "TextBox", 0, "Hystereesi", "", 0, eeType.S16, 1, 3510 + 16 * c));
@@ -257,7 +257,7 @@ namespace PelsaLix
             // Each PWM output takes 20 bytes from 4000, with 2-byte fields at +0..+10. c advances
             // on the MAX RPM line.
             for (int i = 0; i < 7; i++) { 
-            parCollection.Add(new clsPar("PWM Ohj.", "PWM" + (i + 1).ToString(), "ComboBox", 0, "Input item", "--|PID|XMAP|STEPPER|INJ|RELAY|FUEL PUMP|ERROR LED", 0, eeType.U8, 1, 4000 + 20 * c));
+            parCollection.Add(new clsPar("PWM Ohj.", "PWM" + (i + 1).ToString(), "ComboBox", 0, "Input item", "--|PID|XMAP|STEPPER|INJ|RELAY|FUEL PUMP|ERROR LED", 0, eeType.U8, 1, clsCOM.PWM_PAR_OFFSET + 20 * c));
             parCollection.Add(new clsPar("PWM Ohj.", "PWM" + (i + 1).ToString(), "ComboBox", 0, "Indeksi", "0|1|2|3|4|5|6|7|8", 0, eeType.U8, 1, 4002 + 20 * c));
             parCollection.Add(new clsPar("PWM Ohj.", "PWM" + (i + 1).ToString(), "CheckBox", 0, "Käänteinen", "", 0, eeType.U8, 1, 4004 + 20 * c));
             parCollection.Add(new clsPar("PWM Ohj.", "PWM" + (i + 1).ToString(), "TextBox", 0, "Taajuus", "20-300", 0, eeType.U16, 1, 4006 + 20 * c));
@@ -285,21 +285,21 @@ namespace PelsaLix
             c = 0;
             parCollection.Add(new clsPar("RACE", "ALS", "ComboBox", 0, "Control IO", "Input1|Input2|Input3|Input4|Input5|Aina ON|Aina OFF|Aina OFF", 0, eeType.U8, 1, 1154));
             // The 15 ALS settings run 800..856 in 4-byte steps.
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Enable", "1-Käytössä", 0, eeType.U8, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Mode", "Aseta 1", 0, eeType.U8, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "1?", "--", 0, eeType.U16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "2?", "--", 0, eeType.U16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Boost setpoint", "ALS Painetavoite", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Min ALS RPM", "RPM alaraja jossa ALS aktivoituu", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Max ALS RPM", "RPM yläraja jossa ALS maksimissaan", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Throttle ALS start", "Thr alaraja jossa ALS aktivoituu", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Thsottle ALS MAX", "Thr yläraja jossa ALS maksimissaan", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "IGN min Throttle retard", "Ign viivästys alarajalla", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "IGN max Throttle retard", "Ign viivästys ylärajalla", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "INJ min Throttle retard", "Inj lisäys alarajalla", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "INJ max Throttle retard", "Inj lisäys ylärajalla", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Min Water temp", "Celsius", 0, eeType.S16, 1, 800 + 4 * c++));
-            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Max Water temp", "Celsius", 0, eeType.S16, 1, 800 + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Enable", "1-Käytössä", 0, eeType.U8, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Mode", "Aseta 1", 0, eeType.U8, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "1?", "--", 0, eeType.U16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "2?", "--", 0, eeType.U16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Boost setpoint", "ALS Painetavoite", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Min ALS RPM", "RPM alaraja jossa ALS aktivoituu", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Max ALS RPM", "RPM yläraja jossa ALS maksimissaan", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Throttle ALS start", "Thr alaraja jossa ALS aktivoituu", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Thsottle ALS MAX", "Thr yläraja jossa ALS maksimissaan", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "IGN min Throttle retard", "Ign viivästys alarajalla", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "IGN max Throttle retard", "Ign viivästys ylärajalla", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "INJ min Throttle retard", "Inj lisäys alarajalla", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "INJ max Throttle retard", "Inj lisäys ylärajalla", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Min Water temp", "Celsius", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
+            parCollection.Add(new clsPar("RACE", "ALS", "TextBox", 0, "Max Water temp", "Celsius", 0, eeType.S16, 1, clsCOM.ALS_PAR_OFFSET + 4 * c++));
             c = 0;
             parCollection.Add(new clsPar("RACE", "LAUNCH", "ComboBox", 0, "Control IO", "Input1|Input2|Input3|Input4|Input5|Aina ON|Aina OFF|Aina OFF", 0, eeType.U8, 1, 1158));
             // The LAUNCH settings run 900..924 in 4-byte steps. The FLAT SHIFT entries below use
@@ -317,7 +317,7 @@ namespace PelsaLix
             parCollection.Add(new clsPar("RACE", "FLAT SHIFT", "TextBox", 0, "Cut Delay ms", "ms", 0, eeType.S16, 0.001, 906 ));
 
             //MISC
-            parCollection.Add(new clsPar("MISC", "IDLE parameters", "ComboBox", 0, "Mode", "Solenoid PWM|Stepper 4wire|DC-motor 2wire", 0, eeType.U8, 1, 4300));
+            parCollection.Add(new clsPar("MISC", "IDLE parameters", "ComboBox", 0, "Mode", "Solenoid PWM|Stepper 4wire|DC-motor 2wire", 0, eeType.U8, 1, clsCOM.IDLE_PAR_OFFSET));
             parCollection.Add(new clsPar("MISC", "IDLE parameters", "TextBox", 0, "Cold setpoint", "rpm", 0, eeType.U16, 1, 4304));
             parCollection.Add(new clsPar("MISC", "IDLE parameters", "TextBox", 0, "Cold temperature", "C", 0, eeType.S16, 0.1, 4308));
             parCollection.Add(new clsPar("MISC", "IDLE parameters", "TextBox", 0, "Hot temperature", "C", 0, eeType.S16, 0.1, 4312));
@@ -328,7 +328,7 @@ namespace PelsaLix
             parCollection.Add(new clsPar("MISC", "IDLE parameters", "TextBox", 0, "Race Idle setpoint", "rpm", 0, eeType.S16, 1, 4332));
             parCollection.Add(new clsPar("MISC", "IDLE parameters", "ComboBox", 0, "RACE IDLE IO", "Input1|Input2|Input3|Input4|Input5|Aina ON|Aina OFF|Aina OFF", 0, eeType.U8, 1, 4336));
 
-            parCollection.Add(new clsPar("MISC", "Lambda closed loop", "ComboBox", 0, "Mode", "NOT USED|Lambda PID", 0, eeType.U8, 1, 4350));
+            parCollection.Add(new clsPar("MISC", "Lambda closed loop", "ComboBox", 0, "Mode", "NOT USED|Lambda PID", 0, eeType.U8, 1, clsCOM.LAMBDA_PAR_OFFSET));
             parCollection.Add(new clsPar("MISC", "Lambda closed loop", "TextBox", 0, "Max Throttle", "%", 0, eeType.U16, 0.1, 4354));
             parCollection.Add(new clsPar("MISC", "Lambda closed loop", "TextBox", 0, "Max MAP", "kpa", 0, eeType.S16, 1, 4358));
             parCollection.Add(new clsPar("MISC", "Lambda closed loop", "TextBox", 0, "Min Twater", "C", 0, eeType.S16, 0.1, 4362));
@@ -342,7 +342,7 @@ namespace PelsaLix
             c = 0;
             // The boost tables use a 2-byte stride: the normal table is at 4400..4430 and the race
             // table at 4440..4470.
-            for (int i = 1; i <= 16; i += 1) parCollection.Add(new clsPar("MISC", "BOOST", "TextBox", i, "Normal BOOST setpoint", "bar", 0, eeType.S16, 0.001, 4400 + 2 * c++));
+            for (int i = 1; i <= 16; i += 1) parCollection.Add(new clsPar("MISC", "BOOST", "TextBox", i, "Normal BOOST setpoint", "bar", 0, eeType.S16, 0.001, clsCOM.BOOST_PAR_OFFSET + 2 * c++));
             c = 0;
             for (int i = 1; i <= 16; i += 1) parCollection.Add(new clsPar("MISC", "BOOST", "TextBox", i, "RACE BOOST setpoint", "bar", 0, eeType.S16, 0.001, 4440 + 2 * c++));
             c = 0;
@@ -350,7 +350,7 @@ namespace PelsaLix
             for (int i = 1; i <= 10; i += 1) parCollection.Add(new clsPar(true, "MISC", "ACCEL PUMP", "TextBox", i, "change %/s", "??", (25 + i * 25)));
             c = 0;
             // The 10 enrichment values take 4500..4518.
-            for (int i = 1; i <= 10; i += 1) parCollection.Add(new clsPar("MISC", "ACCEL PUMP", "TextBox", i, "Enrichment", "ms", 0, eeType.S16, 0.001, 4500 + 2 * c++));
+            for (int i = 1; i <= 10; i += 1) parCollection.Add(new clsPar("MISC", "ACCEL PUMP", "TextBox", i, "Enrichment", "ms", 0, eeType.S16, 0.001, clsCOM.THRAE_PAR_OFFSET + 2 * c++));
 
             // ******* X MAP ***********************************************
             //X-kartta 1
@@ -399,8 +399,8 @@ namespace PelsaLix
             for (int i = 1; i <= 32; i += 1) parCollection.Add(new clsPar(true, "Sectors", "Sectors", "TextBox", i, "karttojen sektorit", "??", i));
             // The cast to uint is needed because the expression is int and the address argument is
             // uint here.
-            for (int i = 1; i <= 32; i += 1) parCollection.Add(new clsPar("Sectors", "Sectors", "TextBox", i, "X sectors (RPM)", "", 0, eeType.S16, 1, (uint)(10000 + (mapSet + mapIdx) * 2500 + 2048 + 2 * (i - 1))));
-            for (int i = 1; i <= 32; i += 1) parCollection.Add(new clsPar("Sectors", "Sectors", "TextBox", i, "Y sectors (LOAD)", "", 0, eeType.S16, 1, (uint)(10000 + (mapSet + mapIdx) * 2500 + 2112 + 2 * (i - 1))));
+            for (int i = 1; i <= 32; i += 1) parCollection.Add(new clsPar("Sectors", "Sectors", "TextBox", i, "X sectors (RPM)", "", 0, eeType.S16, 1, (uint)(clsCOM.MAP_HIRES_2250_1_EEOFF + (mapSet + mapIdx) * 2500 + 2048 + 2 * (i - 1))));
+            for (int i = 1; i <= 32; i += 1) parCollection.Add(new clsPar("Sectors", "Sectors", "TextBox", i, "Y sectors (LOAD)", "", 0, eeType.S16, 1, (uint)(clsCOM.MAP_HIRES_2250_1_EEOFF + (mapSet + mapIdx) * 2500 + 2112 + 2 * (i - 1))));
 
             // Maps
             parCollection.Add(new clsPar("MAPS", "ComboBox", 0, "MAP0 Y source", inputItems, 0, eeType.U8, 1, 12304));

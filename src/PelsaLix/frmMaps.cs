@@ -402,7 +402,7 @@ namespace PelsaLix
             b[1] = 10; //X-Axis
             b[2] = 0;
             b[3] = 0;
-            _com.sendElnebex4ComPacket(102, b, 4);
+            _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_READ_LOADING, b, 4);
             // The pause and DoEvents let the link settle and the form repaint between requests.
             Thread.Sleep(50);
             Application.DoEvents();
@@ -411,7 +411,7 @@ namespace PelsaLix
             b[1] = 11; //Y-Axis
             b[2] = 0;
             b[3] = 0;
-            _com.sendElnebex4ComPacket(102, b, 4);
+            _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_READ_LOADING, b, 4);
             Thread.Sleep(50);
             Application.DoEvents();
             b[0] = mMapNumber;
@@ -423,7 +423,7 @@ namespace PelsaLix
             for (var I = 0; I <= m_MAPLOADCount - 1; I++)
             {
                 b[2] = (byte)I;
-                _com.sendElnebex4ComPacket(102, b, 4);
+                _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_READ_LOADING, b, 4);
                 Thread.Sleep(15);
                 Application.DoEvents();
             }
@@ -626,7 +626,7 @@ namespace PelsaLix
                 b[4] = (byte)localInt;
                 var localInt2 = Convert.ToInt16(Convert.ToDouble(grid1[r, c].Value) / mapPar.scale);
                 b[5] = (byte)(localInt2 - (localInt) * 256);
-                _com.sendElnebex4ComPacket(113, b, 6); //2 offset bytes 2 data bytes
+                _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, b, 6); //2 offset bytes 2 data bytes
                 Text = mlabel + " " + mapPar.getName() + b[0].ToString() + " Sending X: " + b[3].ToString() + " Y: " + b[2].ToString() + " val " + localInt2.ToString();
             }
             else
@@ -634,7 +634,7 @@ namespace PelsaLix
                 // The raw value is clamped to 0 to 255, as btnWrite_Click does.
                 localInt = Convert.ToByte(Math.Max(0, Math.Min(255, Convert.ToDouble(grid1[r, c].Value) / mapPar.scale)));
                 b[4] = (byte)localInt;
-                _com.sendElnebex4ComPacket(113, b, 5); //2 offset bytes 1 data byte
+                _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, b, 5); //2 offset bytes 1 data byte
                 Text = mlabel + " " + mapPar.getName() + b[0].ToString() + " Sending X: " + b[3].ToString() + " Y: " + b[2].ToString() + " val " + localInt.ToString();
             }
         }
@@ -693,7 +693,7 @@ namespace PelsaLix
                     // With 1024 cells, I / 10.2 reads roughly as a percentage; I = 512 shows 50.2.
                     Text = mlabel + " Sending MAP: " + (I / 10.2).ToString("0.0") + " %";
 
-                    _com.sendElnebex4ComPacket(113, b, 6);
+                    _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, b, 6);
                     // At 5 ms per packet, a full write takes at least 5.12 s.
                     Thread.Sleep(5);
                 }
@@ -704,7 +704,7 @@ namespace PelsaLix
                     b[4] = (byte)temp;
                     Text = mlabel + " Sending MAP: " + (I / 10.2).ToString("0.0") + " %";
 
-                    _com.sendElnebex4ComPacket(113, b, 5);
+                    _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, b, 5);
                     Thread.Sleep(5);
                 }
                 Application.DoEvents();

@@ -229,7 +229,7 @@ namespace PelsaLix
 			data[3] = 0;    // Column 1-34
 			// Command 102 is used for reads and 113 for writes. The last argument is how many
 			// bytes of data to send.
-			_com.sendElnebex4ComPacket(102, data, 4);    // MAP cmd
+			_com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_READ_LOADING, data, 4);    // MAP cmd
 			Thread.Sleep(50);
 			Application.DoEvents();
 
@@ -239,7 +239,7 @@ namespace PelsaLix
             data[1] = 11;
             data[2] = 0;    // Row 1-34
             data[3] = 0;    // Column 1-34
-            _com.sendElnebex4ComPacket(102, data, 4);    // MAP cmd
+            _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_READ_LOADING, data, 4);    // MAP cmd
             Thread.Sleep(50);
             Application.DoEvents();
 
@@ -255,7 +255,7 @@ namespace PelsaLix
 			for (int r = 0; r <= 31; r++)
 			{
 				data[2] = (byte)r;
-				_com.sendElnebex4ComPacket(102, data, 4);    // MAP cmd, last two are offset and byte count on response
+				_com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_READ_LOADING, data, 4);    // MAP cmd, last two are offset and byte count on response
 				Thread.Sleep(15);
 				Application.DoEvents();
 			}
@@ -475,13 +475,13 @@ namespace PelsaLix
 				short remainder = 0;
 				remainder = Convert.ToInt16(sourceVariable - (newValue * 256));
 				data[5] = Convert.ToByte(remainder);        // Cell Data low byte
-				_com.sendElnebex4ComPacket(113, data, 6);
+				_com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, data, 6);
 			}
 			else
 			{
 				int iTest = 0;
 				data[4] = (byte)(iTest);  // cell data byte ***
-				_com.sendElnebex4ComPacket(113, data, 5);
+				_com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, data, 5);
 			}
 
 
@@ -552,7 +552,7 @@ namespace PelsaLix
 
                     // 1023 / 10.2 is about 100.3, so the last packet shows just over 100 %.
                     this.Text = "Sending MAP: " + (c / 10.2).ToString() + " %";
-                    _com.sendElnebex4ComPacket(113, data, 6);
+                    _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, data, 6);
                     Thread.Sleep(5);
                 }
                 else
@@ -562,7 +562,7 @@ namespace PelsaLix
                     iTest = System.Math.Max(0, System.Math.Min(255, iTest));
                     data[4] = (byte)(iTest);  // cell data byte ***
                     this.Text = "Sending MAP: " + (c / 10.2).ToString() + " %";
-                    _com.sendElnebex4ComPacket(113, data, 5);
+                    _com.sendElnebex4ComPacket((byte)Command.ELNEBEX_CMD_WRITE_LOADING, data, 5);
                     Thread.Sleep(5);
 
                 }

@@ -365,7 +365,7 @@ namespace PelsaLix
                         {
                             // A line with fewer than 16 fields throws here. The catch below logs
                             // it and skips only that line, so the other gauges still load.
-                            if (parts[15] == "tGauge")
+                            if (parts[(int)E_ParPos.Type] == "tGauge")
                             {
                                 int X = Math.Max(0, Convert.ToInt32(parts[(int)E_ParPos.X]));
                                 int Y = Math.Max(0, Convert.ToInt32(parts[(int)E_ParPos.Y]));
@@ -381,7 +381,7 @@ namespace PelsaLix
                                 g.BringToFront();
                                 log.Info(parts[(int)E_ParPos.Type] + " " + parts[(int)E_ParPos.name] + " " + X.ToString() + " " + Y.ToString());
                             }
-                            else if (parts[15] == "cGauge")
+                            else if (parts[(int)E_ParPos.Type] == "cGauge")
                             {
                                 CircularGauge g = new CircularGauge();
                                 this.Controls.Add(g);
@@ -399,7 +399,7 @@ namespace PelsaLix
                                 listAqua.Add(g);
                                 g.BringToFront();
                             }
-                            else if (parts[15] == "lGauge")
+                            else if (parts[(int)E_ParPos.Type] == "lGauge")
                             {
                                 LedGauge g = new LedGauge();
                                 this.Controls.Add(g);
