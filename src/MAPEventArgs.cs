@@ -36,7 +36,7 @@ public class MAPEventArgs : EventArgs
                 // Big-endian split. For example, 300 gives hi 1 and lo 44, and -1 gives 255 and 255;
                 // text outside the Int16 range throws.
                 data[4 + i*2] = (byte)(Convert.ToInt16(val[i]) >> 8); //hi
-                data[5 + i*2] = (byte)((int)Convert.ToInt16(val[i]) - (data[4 + i*2]*256)); //lo
+                data[5 + i*2] = (byte)(Convert.ToInt16(val[i]) - (data[4 + i*2]*256)); //lo
             }
         }
         else if (size == 1)

@@ -294,7 +294,6 @@ namespace PelsaLix
             UInt32 uints;
             Int16 int16s;
             float sn;
-            double rps;
             byte[] ba = new byte[31];
             int i;
             // RxPacketRate holds the number of packets counted while the clock second stayed the
@@ -406,7 +405,7 @@ namespace PelsaLix
                                         ba[1] = dat[2 + 2];
                                         ba[2] = dat[2 + 1];
                                         ba[3] = dat[2];
-                                        ints = (int)BitConverter.ToInt32(ba, 0);
+                                        ints = BitConverter.ToInt32(ba, 0);
                                         setEEdata(ed.obj, ints, osoaa, ed);
 
                                         break;
@@ -482,27 +481,27 @@ namespace PelsaLix
                     // The setpoint at offset 20 and the output at offset 24 are read only when the
                     // payload is long enough.
                     Array.Reverse(dat, 4, 4);
-                    rps = BitConverter.ToSingle(dat, 4); sn = (float)rps;
+                    sn = BitConverter.ToSingle(dat, 4);
                     clsELNEBEX4data.setRawData("PID_P", sn);
                     Array.Reverse(dat, 8, 4);           
-                   rps = BitConverter.ToSingle(dat, 8); sn = (float)rps;
+                   sn = BitConverter.ToSingle(dat, 8);
                     clsELNEBEX4data.setRawData("PID_I", sn);
                     Array.Reverse(dat, 12, 4);
-                    rps = BitConverter.ToSingle(dat, 12); sn = (float)rps;
+                    sn = BitConverter.ToSingle(dat, 12);
                     clsELNEBEX4data.setRawData("PID_D", sn);
                     Array.Reverse(dat, 16, 4);
-                    rps = BitConverter.ToSingle(dat, 16); sn = (float)rps;
+                    sn = BitConverter.ToSingle(dat, 16);
                     clsELNEBEX4data.setRawData("PID_V", sn);
                     if (l > 20 && dat.Length >= 24)
                     {
                         Array.Reverse(dat, 20, 4);
-                        rps = BitConverter.ToSingle(dat, 20); sn = (float)rps;
+                        sn = BitConverter.ToSingle(dat, 20);
                         clsELNEBEX4data.setRawData("PID_Setpoint", sn);
                     }
                     if (l > 24 && dat.Length >= 28)
                     {
                         Array.Reverse(dat, 24, 4);
-                        rps = BitConverter.ToSingle(dat, 24); sn = (float)rps;
+                        sn = BitConverter.ToSingle(dat, 24);
                         clsELNEBEX4data.setRawData("PID_Out", sn);
                     }
                     break;
@@ -809,7 +808,7 @@ namespace PelsaLix
                     data[5] = tempData[2];
                     data[6] = tempData[1];
                     data[7] = tempData[0];
-                    val = (float)tempLong;
+                    val = tempLong;
                     break;
                 case eeType.S32:
                     osolen = 4;
@@ -819,7 +818,7 @@ namespace PelsaLix
                     data[5] = tempData[2];
                     data[6] = tempData[1];
                     data[7] = tempData[0];
-                    val = (float)tempLong2;
+                    val = tempLong2;
                     break;
                 case eeType.SNG:
                     float tempFloat = Convert.ToSingle(obj);
@@ -909,8 +908,8 @@ namespace PelsaLix
                 ints = BitConverter.ToUInt16(Data, 11);
                 clsELNEBEX4data.setRawData(22, ints);
 
-                clsELNEBEX4data.setRawData(8, (int)Data[13]);
-                clsELNEBEX4data.setRawData(9, (int)Data[14]);
+                clsELNEBEX4data.setRawData(8, Data[13]);
+                clsELNEBEX4data.setRawData(9, Data[14]);
 
                 Array.Reverse(Data, 15, 2);
                 ints = BitConverter.ToUInt16(Data, 15);
@@ -926,30 +925,30 @@ namespace PelsaLix
                 clsELNEBEX4data.setRawData(14, ints);
 
                 Array.Reverse(Data, 23, 2);
-                int16s = (short )BitConverter.ToInt16(Data, 23);
-                clsELNEBEX4data.setRawData(11, (int)int16s);
+                int16s = BitConverter.ToInt16(Data, 23);
+                clsELNEBEX4data.setRawData(11, int16s);
 
                 Array.Reverse(Data, 25, 2);
-                int16s = (short)BitConverter.ToInt16(Data, 25);
-                clsELNEBEX4data.setRawData(15, (int)int16s);
+                int16s = BitConverter.ToInt16(Data, 25);
+                clsELNEBEX4data.setRawData(15, int16s);
 
                 Array.Reverse(Data, 27, 2);
                 // The low 12 bits hold the value and the top nibble of byte 28 is a channel tag.
                 // Tags 3 and up also go to slot 24 + tag.
                 ints = BitConverter.ToUInt16(Data, 27) & 0xFFF;
-                int b = (int)((Data[28] & 0xF0) / 16);
+                int b = (Data[28] & 0xF0) / 16;
 
                 table[16 + b] = (uint)ints;
-                if (b > 2) clsELNEBEX4data.setRawData(24 + b, (int)ints);
+                if (b > 2) clsELNEBEX4data.setRawData(24 + b, ints);
 
 
                 Array.Reverse(Data, 29, 2);
                 ints = BitConverter.ToUInt16(Data, 29) & 0xFFF;
-                clsELNEBEX4data.setRawData(15, (int)int16s);
+                clsELNEBEX4data.setRawData(15, int16s);
 
                 // The byte 30 tag is mapped to a data slot. An unmapped tag returns before the
                 // data event, so that packet raises no event.
-                b = (int)((Data[30] & 0xF0) / 16);
+                b = (Data[30] & 0xF0) / 16;
                 table[b] = (uint)ints;
                 if (b == 0) b = 10;
                 else if (b == 1) b = 20;
@@ -964,7 +963,7 @@ namespace PelsaLix
                 else if (b == 7) b = 3;
                 else return;
 
-                clsELNEBEX4data.setRawData(b, (int)ints);
+                clsELNEBEX4data.setRawData(b, ints);
                 // FirstOrDefault gives null when a named item is missing; the resulting exception
                 // is caught below and no event is raised.
                 MyGlobalEvent.FireDataEvent(new DataEventArgs

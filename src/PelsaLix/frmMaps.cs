@@ -210,8 +210,8 @@ namespace PelsaLix
 
             // The marker's centre is kept no further left or up than the first data cell when a
             // reading falls below the first breakpoint.
-            int xl = Math.Max(rp.Left - (int)(pbL.Width / 2), r.Left + (int)(dx * r.Width) - (int)(pbL.Width / 2));
-            int yl = Math.Max(rp.Top - (int)(pbL.Height / 2), r.Top + (int)(dy * r.Height) - (int)(pbL.Height / 2));
+            int xl = Math.Max(rp.Left - pbL.Width / 2, r.Left + (int)(dx * r.Width) - pbL.Width / 2);
+            int yl = Math.Max(rp.Top - pbL.Height / 2, r.Top + (int)(dy * r.Height) - pbL.Height / 2);
             Point p = new Point(xl, yl);
 
             pbL.Location = p;
@@ -341,7 +341,7 @@ namespace PelsaLix
                     {
                         for (int r = startRow; r <= endRow; r++)
                         {
-                            grid1[r, c].Value = (float)Convert.ToSingle(grid1[startRow, startCol].Value);
+                            grid1[r, c].Value = Convert.ToSingle(grid1[startRow, startCol].Value);
                             valueChanged = true;
                         }
                     }
@@ -723,7 +723,7 @@ namespace PelsaLix
             {
                 // This sends whatever the selection covers when the tick fires, using the same
                 // region the keyboard edits used.
-                var range = ((Grid)grid1).Selection.GetSelectionRegion().First();
+                var range = grid1.Selection.GetSelectionRegion().First();
                 int startCol = range.Start.Column;
                 int endCol = range.End.Column;
                 int startRow = range.Start.Row;

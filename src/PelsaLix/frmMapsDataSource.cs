@@ -195,7 +195,7 @@ namespace PelsaLix
         {
             byte[] buf = new byte[11];
 
-            buf[0] = (byte)mMapNumber; //mMapNumber
+            buf[0] = mMapNumber; //mMapNumber
             buf[1] = 10; //id=10
             buf[2] = 0; //Location
             buf[3] = 0;
@@ -207,7 +207,7 @@ namespace PelsaLix
             Thread.Sleep(50);
             Application.DoEvents();
 
-            buf[0] = (byte)mMapNumber; //mMapNumber
+            buf[0] = mMapNumber; //mMapNumber
             buf[1] = 11; //id=11
             buf[2] = 0; //Location
             buf[3] = 0;
@@ -400,7 +400,7 @@ namespace PelsaLix
             buf[3] = (byte)(c-1);
             if (mBytecount == 2)
             {
-                short value = (short)0;
+                short value = 0;
 
                 byte[] b1 = BitConverter.GetBytes(value);
                 buf[4] = Convert.ToByte(value / 256);
@@ -410,7 +410,7 @@ namespace PelsaLix
             }
             else
             {
-                short value = (short)0;
+                short value = 0;
                 buf[4] = (byte)value;
 
                 _com.sendElnebex4ComPacket((int)Command.ELNEBEX_CMD_WRITE_LOADING, buf, 5);
@@ -475,7 +475,7 @@ namespace PelsaLix
 
                             // i / 10.2 reaches 100 % at i = 1020; the last cell shows about 100.3
                             // %.
-                            this.Text = "Sending MAP: " + ((double)i / 10.2).ToString() + " %";
+                            this.Text = "Sending MAP: " + (i / 10.2).ToString() + " %";
                             _com.sendElnebex4ComPacket((int)Command.ELNEBEX_CMD_WRITE_LOADING, buf, 6);
 
                             // At 5 ms per cell a full write takes at least about 5 s, while
@@ -492,7 +492,7 @@ namespace PelsaLix
                             if (value > 255) value = 255;
                             buf[4] = (byte)value;
 
-                            this.Text = "Sending MAP: " + ((double)i / 10.2).ToString() + " %";
+                            this.Text = "Sending MAP: " + (i / 10.2).ToString() + " %";
                             _com.sendElnebex4ComPacket((int)Command.ELNEBEX_CMD_WRITE_LOADING, buf, 5);
 
                             Thread.Sleep(5);

@@ -320,7 +320,7 @@ namespace PelsaLix
 			{
 				if (o is System.Windows.Forms.ComboBox)
 				{
-					((System.Windows.Forms.ComboBox)o).SelectedIndex = (int)value;
+					((System.Windows.Forms.ComboBox)o).SelectedIndex = value;
 				}
 			}
 		}

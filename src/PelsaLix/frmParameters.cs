@@ -440,7 +440,6 @@ namespace PelsaLix
 
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            string ctrlName = ((TextBox)sender).Name;
             clsPar par = clsELNEBEX4par.parCollection.Where(x => x.group == _group && x.getName() == ((TextBox)sender).Name).FirstOrDefault();
             // Array parameters with a label skip the key filter, so any key is accepted.
             if (par!= null && par.label!= "" && par.valType == eeType.arr)

@@ -147,7 +147,7 @@ namespace PelsaLix
                     clsData cD = clsELNEBEX4data.datas.Where(x => x.name == g.itemName).FirstOrDefault();
                     if (cD != null)
                     {
-                        g.Value = (float)cD.value;
+                        g.Value = cD.value;
                     }
                 }
 
@@ -156,7 +156,7 @@ namespace PelsaLix
                     clsData cD = clsELNEBEX4data.datas.Where(x => x.name == g.itemName).FirstOrDefault();
                     if (cD != null)
                     {
-                        g.Value = (float)cD.value;
+                        g.Value = cD.value;
                     }
                 }
             }
@@ -244,7 +244,7 @@ namespace PelsaLix
             {
                 // Without auto-scaling, the label shows x divided by 200 with a " suffix: x = 1000
                 // is shown as 5".
-                return ((int)((float)s.Samples[idx].x / 200)).ToString() + "\"";
+                return ((int)(s.Samples[idx].x / 200)).ToString() + "\"";
             }
         }
 
@@ -564,7 +564,6 @@ namespace PelsaLix
             {
                 if (!g.tuhoa)
                 {
-                    string setting = g.settings;
                     Properties.Settings.Default.GaugeSettingCol.Add(g.settings);
                     lines += g.settings + "\n";
                 }
@@ -576,7 +575,6 @@ namespace PelsaLix
             {
                 if (!g.tuhoa)
                 {
-                    string setting = g.settings;
                     lines += g.settings + "\n";
                 }
             }
