@@ -13,7 +13,7 @@ namespace PelsaLix
         /// logging is switched off.
         /// </summary>
         public static string[] logData = new string[100];
-        static int logndex = 0;
+        static int logIndex = 0;
         static bool _logActive = false;
         static string sFileName = "";
 
@@ -45,10 +45,10 @@ namespace PelsaLix
                 {
                     sFileName = "DataLog_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".txt";
                 }
-                if (!value && logndex > 0)
+                if (!value && logIndex > 0)
                 {
-                    File.AppendAllLines(sFileName, logData.Take(logndex));
-                    logndex = 0;
+                    File.AppendAllLines(sFileName, logData.Take(logIndex));
+                    logIndex = 0;
                     logData = new string[100];
                 }
                 _logActive = value;  // set method
@@ -58,19 +58,19 @@ namespace PelsaLix
         {
             if(saveFileActive)
             {
-                logData[logndex] = DateTime.Now.ToString("HH:mm:ss,fff");
+                logData[logIndex] = DateTime.Now.ToString("HH:mm:ss,fff");
                 // Logs the channels at positions 1 to 25 of the collection, which are RPM through
                 // AD10 because position 0 holds the version entry.
                 for(int i=1;i<26;i++)
                 {
-                    logData[logndex] += "\t" + datas.ElementAt(i).value.ToString();
+                    logData[logIndex] += "\t" + datas.ElementAt(i).value.ToString();
                 }
-                logndex++;
-                if(logndex>=100)
+                logIndex++;
+                if(logIndex>=100)
                 {
                     // The file name is relative, so it lands in the process's current directory.
                     File.AppendAllLines(sFileName, logData);
-                    logndex = 0;
+                    logIndex = 0;
                     logData = new string[100];
                 }
             }

@@ -456,13 +456,13 @@ namespace PelsaLix
 
                         buf[0] = mMapNumber;
                         buf[1] = mBytecount;
-                        byte MAPLOADCount = Convert.ToByte((i) / 32);
-                        byte MAPRPMCount = Convert.ToByte(i - (MAPLOADCount) * 32);
-                        buf[2] = MAPLOADCount;
-                        buf[3] = MAPRPMCount;
+                        byte row = Convert.ToByte((i) / 32);
+                        byte col = Convert.ToByte(i - (row) * 32);
+                        buf[2] = row;
+                        buf[3] = col;
 
-                        MAPLOADCount = (byte)(MAPLOADCount + 1);
-                        MAPRPMCount = (byte)(MAPRPMCount + 1);
+                        row = (byte)(row + 1);
+                        col = (byte)(col + 1);
 
                         int value = (int)fMap[buf[2], buf[3]];
                         if (mBytecount == 2)

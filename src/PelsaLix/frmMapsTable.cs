@@ -542,13 +542,13 @@ namespace PelsaLix
                 if (mBytecount == 2)
                 {
                     int newValue = (short)iTest;
-                    // GetBytes is little-endian on Windows, so chksum[1] is the high byte and goes
-                    // out first, the same order the reply parser expects. 300 gives chksum {2C,
-                    // 01}, so data[4] is 01 and data[5] is 2C.
-                    byte[] chksum = BitConverter.GetBytes((short)newValue);
-                    data[4] = chksum[1];
+                    // GetBytes is little-endian on Windows, so newValueBytes[1] is the high byte and
+                    // goes out first, the same order the reply parser expects. 300 gives
+                    // newValueBytes {2C, 01}, so data[4] is 01 and data[5] is 2C.
+                    byte[] newValueBytes = BitConverter.GetBytes((short)newValue);
+                    data[4] = newValueBytes[1];
 
-                    data[5] = chksum[0];
+                    data[5] = newValueBytes[0];
 
                     // 1023 / 10.2 is about 100.3, so the last packet shows just over 100 %.
                     this.Text = "Sending MAP: " + (c / 10.2).ToString() + " %";

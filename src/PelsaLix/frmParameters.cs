@@ -235,28 +235,28 @@ namespace PelsaLix
             if (p.dataRelation != null)
             {
                 Label labData = new Label();
-                Label labDesc = new Label();
+                Label labValue = new Label();
                 
                 // If an earlier indicator already shows this item and bit, the new live label
                 // binds its Text to that one. The timer's Find returns only the first label with a
                 // name, and the duplicates share that name.
                 if (listData != null && listData.Where(x=>x.ItemName == p.dataRelation.ItemName && x.BitIndex == p.dataRelation.BitIndex).FirstOrDefault() != null)
                 {
-                    labDesc.DataBindings.Add("Text", (Label)panel1.Controls.Find(p.dataRelation.ItemName+"_Data"+p.dataRelation.BitIndex.ToString(), true).FirstOrDefault(), "Text",false,DataSourceUpdateMode.OnPropertyChanged);
+                    labValue.DataBindings.Add("Text", (Label)panel1.Controls.Find(p.dataRelation.ItemName+"_Data"+p.dataRelation.BitIndex.ToString(), true).FirstOrDefault(), "Text",false,DataSourceUpdateMode.OnPropertyChanged);
                 }
                 labData.Name = p.label + "_DataLabel"; // unique label name
                 labData.Left = left + 5;
                 labData.Top = top;
                 labData.Text = p.dataRelation.Desc; // text from labels description
-                labDesc.Name = p.dataRelation.ItemName+"_Data"+p.dataRelation.BitIndex.ToString(); // new label with items data value, found by its Name in timerDataCheck_Tick
-                labDesc.Left = left + 5 + labData.Width + 5;
-                labDesc.Top = top;
-                labDesc.Text = "Live:" + p.dataRelation.ItemName;
-                labDesc.Font = new Font(labDesc.Font, FontStyle.Bold);
-                labDesc.TextAlign = ContentAlignment.MiddleCenter;
+                labValue.Name = p.dataRelation.ItemName+"_Data"+p.dataRelation.BitIndex.ToString(); // new label with items data value, found by its Name in timerDataCheck_Tick
+                labValue.Left = left + 5 + labData.Width + 5;
+                labValue.Top = top;
+                labValue.Text = "Live:" + p.dataRelation.ItemName;
+                labValue.Font = new Font(labValue.Font, FontStyle.Bold);
+                labValue.TextAlign = ContentAlignment.MiddleCenter;
                 cont.Controls.Add(labData);
-                cont.Controls.Add(labDesc);
-                cont.Width = labDesc.Left + labDesc.Width > cont.Width ? labDesc.Left + labDesc.Width + 50 : cont.Width;
+                cont.Controls.Add(labValue);
+                cont.Width = labValue.Left + labValue.Width > cont.Width ? labValue.Left + labValue.Width + 50 : cont.Width;
                 if(listData is null)
                 {
                     listData = new List<clsDataRel>();

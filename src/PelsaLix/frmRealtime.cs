@@ -99,13 +99,13 @@ namespace PelsaLix
             LoadGauges();
             pictureBox1.Image = PelsaLix.Properties.Resources.ArrowUp;
             pictureBox1.BringToFront();
-            string scopeData = Properties.Settings.Default.frmRealtimeSettings;
-            if (!string.IsNullOrWhiteSpace(scopeData))
+            string windowSettings = Properties.Settings.Default.frmRealtimeSettings;
+            if (!string.IsNullOrWhiteSpace(windowSettings))
             {
                 // Saved as "Height;Width;Top;Left" by the Move and ResizeEnd handlers. Size is
                 // kept at 300 or more and position at 10 or more, so the window cannot be restored
                 // off screen or collapsed.
-                string[] dataItems = scopeData.Split(';');
+                string[] dataItems = windowSettings.Split(';');
                 if (dataItems.Length >= 4)
                 {
                     Height = Math.Max(Convert.ToInt32(dataItems[0]), 300);
