@@ -242,9 +242,8 @@ namespace PelsaLix
             // Every key stops the timer. After the last change it restarts with 500 ms, so a burst
             // of edits leads to a single send.
             timerOnlineChange.Stop();
-            // KeyValue 13 is Enter, which opens the dialog for multiplying or adding to the
-            // selection.
-            if (e.KeyValue == 13)
+            // Enter opens the dialog for multiplying or adding to the selection.
+            if (e.KeyValue == (int)Keys.Enter)
             {
                 var frm = new frmMapModDialog(this.mlabel.Contains("Igni") ? "Degrees" : "%");
                 frm.ShowDialog();
@@ -295,11 +294,11 @@ namespace PelsaLix
                 frm.Dispose();
             }
             else
-            if (e.KeyValue == 187 || e.KeyValue == 189)
+            if (e.KeyValue == (int)Keys.Oemplus || e.KeyValue == (int)Keys.OemMinus)
             {
                 // The combo text was written with the current culture and is parsed back with it
                 // here.
-                double modValue = e.KeyValue == 189 ? (-1) * Convert.ToDouble(comboTuneMultiplier.SelectedItem) : Convert.ToDouble(comboTuneMultiplier.SelectedItem);
+                double modValue = e.KeyValue == (int)Keys.OemMinus ? (-1) * Convert.ToDouble(comboTuneMultiplier.SelectedItem) : Convert.ToDouble(comboTuneMultiplier.SelectedItem);
                 var range = ((Grid)sender).Selection.GetSelectionRegion().First();
                 int startCol = range.Start.Column;
                 int endCol = range.End.Column;
@@ -325,10 +324,10 @@ namespace PelsaLix
                     valueChanged = true;
                 }
             }
-            else if (e.KeyValue == 17)
+            else if (e.KeyValue == (int)Keys.ControlKey)
             {
             }
-            else if (e.KeyValue == 65)
+            else if (e.KeyValue == (int)Keys.A)
             {
                 var range = ((Grid)sender).Selection.GetSelectionRegion().First();
                 int startCol = range.Start.Column;
@@ -347,7 +346,7 @@ namespace PelsaLix
                     }
                 }
             }
-            else if (e.KeyValue == 76)
+            else if (e.KeyValue == (int)Keys.L)
             {
                 float delta = 0;
                 var range = ((Grid)sender).Selection.GetSelectionRegion().First();

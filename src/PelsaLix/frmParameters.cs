@@ -448,26 +448,26 @@ namespace PelsaLix
             }
             // Keys not matched by a branch below are suppressed. A separator key is suppressed
             // once the text already holds '.' or ','.
-            if ((e.KeyValue >= 48 && e.KeyValue <= 57) || (e.KeyValue >= 96 && e.KeyValue <= 105))
+            if ((e.KeyValue >= (int)Keys.D0 && e.KeyValue <= (int)Keys.D9) || (e.KeyValue >= (int)Keys.NumPad0 && e.KeyValue <= (int)Keys.NumPad9))
             {
                 e.SuppressKeyPress = false;
             }
-            else if (e.KeyValue == 190 || e.KeyValue == 188 || e.KeyValue == 110) //, .
+            else if (e.KeyValue == (int)Keys.OemPeriod || e.KeyValue == (int)Keys.Oemcomma || e.KeyValue == (int)Keys.Decimal) //, .
             {
                 if (((TextBox)sender).Text.IndexOfAny(new[] { '.', ',' }) >= 0)
                 {
                     e.SuppressKeyPress = true;
                 }
             }
-            else if (e.KeyValue == 8 || e.KeyValue == 46 || e.KeyValue == 13)
+            else if (e.KeyValue == (int)Keys.Back || e.KeyValue == (int)Keys.Delete || e.KeyValue == (int)Keys.Enter)
             {
 
             }
-            else if (e.KeyValue >= 37 && e.KeyValue <= 40)
+            else if (e.KeyValue >= (int)Keys.Left && e.KeyValue <= (int)Keys.Down)
             {
 
             }
-            else if(e.KeyValue == 189 || e.KeyValue == 187 || e.KeyValue == 109 || e.KeyValue == 107) // +-
+            else if(e.KeyValue == (int)Keys.OemMinus || e.KeyValue == (int)Keys.Oemplus || e.KeyValue == (int)Keys.Subtract || e.KeyValue == (int)Keys.Add) // +-
             {
 
             }
