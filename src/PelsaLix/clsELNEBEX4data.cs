@@ -47,9 +47,7 @@ namespace PelsaLix
                 }
                 if (!value && logIndex > 0)
                 {
-                    File.AppendAllLines(sFileName, logData.Take(logIndex));
-                    logIndex = 0;
-                    logData = new string[100];
+                    writeLog();
                 }
                 _logActive = value;  // set method
             }
@@ -68,12 +66,19 @@ namespace PelsaLix
                 logIndex++;
                 if(logIndex>=100)
                 {
-                    // The file name is relative, so it lands in the process's current directory.
-                    File.AppendAllLines(sFileName, logData);
-                    logIndex = 0;
-                    logData = new string[100];
+                    writeLog();
                 }
             }
+        }
+        /// <summary>
+        /// Appends the buffered lines to the log file and empties the buffer. The file name is
+        /// relative, so it lands in the process's current directory.
+        /// </summary>
+        private static void writeLog()
+        {
+            File.AppendAllLines(sFileName, logData.Take(logIndex));
+            logIndex = 0;
+            logData = new string[100];
         }
         public clsELNEBEX4data()
         {
